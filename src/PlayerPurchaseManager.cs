@@ -1,0 +1,178 @@
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine.UI;
+
+/// <summary>
+/// Remembers which character sits on each side, under keyPlayerLeft and keyPlayerRight.
+/// BonusCurrency writes the same left key as a literal.
+/// </summary>
+public class PlayerPurchaseManager : MonoBehaviour {
+    public const string KEY_PLAYER_LEFT = "keyPlayerLeft";
+    public const string KEY_PLAYER_RIGHT = "keyPlayerRight";
+    public static PlayerPurchaseManager Instance;
+    public GameObject playerCharacterHolder;
+    public GameObject[] purchasableItems;
+    List<int> randomCharacterUniquelist = new List<int>();
+
+    // Use this for initialization
+    void Awake()
+    {
+    }
+
+	void Start () {
+	    // Instance is only set in Start, so Awake code elsewhere cannot rely on it. An earlier
+	    // instance is never replaced.
+	    if (Instance == null)
+        {
+            Instance = this;
+        }
+        StartCoroutine(InitObjects());
+    }
+
+
+    IEnumerator InitObjects()
+    {
+        // Waits until the end of the first frame, so every Start of that frame has already run.
+        yield return new WaitForEndOfFrame();
+
+        string playerID = PlayerPrefs.GetString(KEY_PLAYER_LEFT);
+        if (playerID == string.Empty)
+        {
+            // On first run, the left side defaults to char0 and the right side to char1.
+            PlayerPrefs.SetString(KEY_PLAYER_LEFT, "char0");
+        }
+        GetLastSelectedPlayer(KEY_PLAYER_LEFT);
+
+        playerID = string.Empty;
+        playerID = PlayerPrefs.GetString(KEY_PLAYER_RIGHT);
+        if (playerID == string.Empty)
+        {
+            PlayerPrefs.SetString(KEY_PLAYER_RIGHT, "char1");
+        }
+        GetLastSelectedPlayer(KEY_PLAYER_RIGHT,false);
+    }
+
+
+    public void GetLastSelectedPlayer(string KEY_PLAYER,bool leftSide=true)
+    {
+        string tempPlayerID = PlayerPrefs.GetString(KEY_PLAYER);
+        if (tempPlayerID != string.Empty)
+        {
+            for (int i = 0; i < purchasableItems.Length; i++)
+            {
+                GameObject player = purchasableItems[i];
+
+                string tempPlayerName = player.name;
+                // The saved id must match a name exactly. An unknown id leaves the sprites and the
+                // key unchanged.
+                if (tempPlayerID == tempPlayerName)
+                {
+                    PlayerInfo playerInfo = player.GetComponent<PlayerInfo>();
+                    PlayerInfo playerInfo2 = player.GetComponent<PlayerInfo>();
+               
+                    if (leftSide)
+                    {
+                        Manage.currSpriteLeft = playerInfo2.itemImage.GetComponent<Image>().sprite;
+                        Manage.currSpriteLeftSmile = playerInfo2.itemImage.GetComponent<CharHands>().charSmile;
+                        Manage.currSpriteLeftDull = playerInfo2.itemImage.GetComponent<CharHands>().charDull;
+                        Manage.currSpriteLeftHand1 = playerInfo2.itemImage.GetComponent<CharHands>().hand1;
+                        Manage.currSpriteLeftHand2 = playerInfo2.itemImage.GetComponent<CharHands>().hand2;
+                        PlayerPrefs.SetString(KEY_PLAYER_LEFT, playerInfo.gameObject.name);
+                    }
+                    else
+                    {
+                        Manage.currSpriteRight = playerInfo2.itemImage.GetComponent<Image>().sprite;
+                        Manage.currSpriteRightSmile = playerInfo2.itemImage.GetComponent<CharHands>().charSmile;
+                        Manage.currSpriteRightDull = playerInfo2.itemImage.GetComponent<CharHands>().charDull;
+                        Manage.currSpriteRightHand1 = playerInfo2.itemImage.GetComponent<CharHands>().hand1;
+                        Manage.currSpriteRightHand2 = playerInfo2.itemImage.GetComponent<CharHands>().hand2;
+                        PlayerPrefs.SetString(KEY_PLAYER_RIGHT, playerInfo.gameObject.name);
+                    }
+                    break;
+                }
+            }
+        }
+        
+    }
+
+    /// <summary>
+    /// Keeps drawing until it finds an unowned character whose index is not 0, so index 0 is never
+    /// unlocked at random. It stops when every character is owned.
+    /// </summary>
+    public void UnlockRandomCharacter()
+    {
+        bool tempSwitch = false;
+        while(tempSwitch == false)
+        {
+            if (!IsCharactersAvailable())
+            {
+                break;
+            }
+            int randomNumber = GameBehaviour.UniqueRandomNumber(purchasableItems.Length, randomCharacterUniquelist);
+            GameObject gameObject = purchasableItems[randomNumber] as GameObject;
+            if(!IStore.IsPurchased(gameObject.name) )
+            {
+                if (randomNumber!=0)
+                {
+                    BonusCurrency.Instance.UnlockCharacter(gameObject);
+                    tempSwitch = true;
+                    break;
+                }
+            }
+        }
+    }
+
+
+    public static void SelectPlayer(PlayerInfo playerInfo)
+    {
+        // Without a PurchasePage instance nothing is saved; the current pair is only logged.
+        if (PurchasePage.Instance)
+        {
+            if (PurchasePage.Instance.currentSelected.transform.parent.name == "CharLeft")
+            {
+                PlayerPrefs.SetString(KEY_PLAYER_LEFT, playerInfo.gameObject.name);
+            }
+            else
+            {
+                PlayerPrefs.SetString(KEY_PLAYER_RIGHT, playerInfo.gameObject.name);
+            }
+        }
+        else
+        {
+            Debug.Log(" select player " + PlayerPrefs.GetString(KEY_PLAYER_LEFT) + " " + PlayerPrefs.GetString(KEY_PLAYER_RIGHT));
+        }
+    }
+
+    public void CheckToShowPlayer()
+    {
+        // The unlock button appears only with at least 100 coins, an unowned character, and no
+        // success popup showing.
+        if (IStore.GetBalance("vc") >= 100 && IsCharactersAvailable())
+        {
+            if (BonusCurrency.Instance)
+            {
+                if (!BonusCurrency.Instance.characterUnlockSuccess.activeSelf)
+                {
+                    BonusCurrency.Instance.unlockCharacterButton.SetActive(true);
+                }
+            }
+        }
+    }
+
+    /// <summary>
+    /// Counts every item, including index 0, which random unlocks skip.
+    /// </summary>
+    bool IsCharactersAvailable()
+    {
+        for (int i = 0; i < purchasableItems.Length; i++)
+        {
+            GameObject gameObject = purchasableItems[i] as GameObject;
+            if (!IStore.IsPurchased(gameObject.name))
+            {
+               return true;
+            }
+        }
+         return false;
+    }
+}
