@@ -21,7 +21,7 @@ public class AchievementID : MonoBehaviour
 
     /// <summary>
     /// "Circle" keeps its lock as set. Otherwise lockS shows while the balance named after this
-    /// object is above zero.
+    /// object is zero.
     /// </summary>
     public void CheckForLevelUnlock ()
     {
@@ -29,7 +29,7 @@ public class AchievementID : MonoBehaviour
             return;
         }
 
-        if (IStore.GetBalance (gameObject.name) > 0)
+        if (IStore.GetBalance (gameObject.name) == 0)
         {
             lockS.SetActive(true);
         }

@@ -41,7 +41,7 @@ public class AdScheme : MonoBehaviour
 
     void Start()
     {
-
+        Init();
     }
 
     /// <summary>

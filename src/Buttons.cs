@@ -207,7 +207,7 @@ public class Buttons : MonoBehaviour
 
 	public void WatchAd ()
 	{
-		AdScheme.Instance.ShowVideoAd (VideoType.INCENTIVE_BONUS);
+		AdScheme.Instance.ShowVideoAd (VideoType.BONUS_INCENTIVIZE);
 	}
 
 }

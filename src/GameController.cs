@@ -225,9 +225,6 @@ public class GameController : MonoBehaviour {
 		if (GlobalData.isInPause)
 			return;
 
-		if (GlobalData.isInTutorial)
-			return;
-
 		// All gems for this turn are collected: rubyCollect becomes -1 so this runs once, and the
 		// next gem is placed on the side facing the character.
 		if (currentChar.rubyCollect == currentRubyCounter)
@@ -353,14 +350,13 @@ public class GameController : MonoBehaviour {
 			
 			char1.InitSomeData();
 
-			// Unlike the char1 branch, firstTouch does not add to this launch.
 			if (firstTouch < 0)
 			{
 				char1.rb2d.velocity = new Vector2 (0f, 7f + (char2.rb2d.gravityScale * 0.5f));	
 			}
 			else
 			{
-				char1.rb2d.velocity = new Vector2 (0f, 6f + (char2.rb2d.gravityScale * 1f));
+				char1.rb2d.velocity = new Vector2 (0f, 6f + (char2.rb2d.gravityScale * 1f) + (float)firstTouch);
 			}
 			firstTouch--;
 			
@@ -645,9 +641,8 @@ public class GameController : MonoBehaviour {
 			LeanTween.scale (leftStar.GetChild (0).gameObject, new Vector3 (0.3f, 0.3f, 1f), 0.3f);
 		}
 		
-		// Reads the child at index currentRubyCounter, which is 1 here, so rubyLeft needs at least
-		// two children.
-		currentChar.foodHeight = rubyLeft.transform.GetChild (currentRubyCounter).transform.localPosition.y;
+		// The gem just placed is the last of the currentRubyCounter children, read in world y.
+		currentChar.foodHeight = rubyLeft.transform.GetChild (currentRubyCounter - 1).transform.position.y;
 	}
 
 	/// <summary>
@@ -763,8 +758,7 @@ public class GameController : MonoBehaviour {
 			LeanTween.scale (rightStar.GetChild (0).gameObject, new Vector3 (0.3f, 0.3f, 1f), 0.3f);
 		}
 		
-		// Uses the world y here; the left side uses the local y.
-		currentChar.foodHeight = rubyRight.transform.GetChild (currentRubyCounter).transform.position.y;
+		currentChar.foodHeight = rubyRight.transform.GetChild (currentRubyCounter - 1).transform.position.y;
 
 	}
 		

@@ -119,8 +119,6 @@ public class Manage : MonoBehaviour {
 	}
 	
 	public void DoIncentiveBonus() {
-        // Grants a flat 25 units of "vc" per incentive bonus.
-        IStore.Give("vc", 25);
 		BonusCurrency.Instance.ShowCelebration ();
 	}
 	
@@ -220,7 +218,7 @@ public class Manage : MonoBehaviour {
 
     public void OnRetry()
     {
-        Navigation.Instance.LoadLevel(lastPlayedLevel);
+        Navigation.Instance.LoadLevel(currentLevel);
     }
 
 	public void DoGameOver() {

@@ -98,7 +98,7 @@ public class PlayerPurchaseManager : MonoBehaviour {
 
     /// <summary>
     /// Keeps drawing until it finds an unowned character whose index is not 0, so index 0 is never
-    /// unlocked at random. It stops when every character is owned.
+    /// unlocked at random. It stops when every character past index 0 is owned.
     /// </summary>
     public void UnlockRandomCharacter()
     {
@@ -161,11 +161,11 @@ public class PlayerPurchaseManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// Counts every item, including index 0, which random unlocks skip.
+    /// Skips index 0, as random unlocks do.
     /// </summary>
     bool IsCharactersAvailable()
     {
-        for (int i = 0; i < purchasableItems.Length; i++)
+        for (int i = 1; i < purchasableItems.Length; i++)
         {
             GameObject gameObject = purchasableItems[i] as GameObject;
             if (!IStore.IsPurchased(gameObject.name))

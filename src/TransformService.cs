@@ -43,12 +43,12 @@ public class TransformService : MonoBehaviour {
 	private TRANSFORMS CURRENT_TRANSFORM;
 
 	/// <summary>
-	/// deltaTime grows by frame time over duration and the tween ends at 0.5, so it lasts about
-	/// half the given duration; duration 2 ends after roughly 1 second. A duration of 0 makes the
-	/// step infinite, and because Lerp clamps, the target is reached in one frame.
+	/// deltaTime grows by frame time over duration and the tween ends at 1, so it lasts the given
+	/// duration; duration 2 ends after about 2 seconds. A duration of 0 makes the step infinite,
+	/// and because Lerp clamps, the target is reached in one frame.
 	/// </summary>
 	void Update() {
-		if (deltaTime < 0.5f) {
+		if (deltaTime < 1f) {
 			deltaTime += (Time.deltaTime / duration);
 			Run ();
 		} else {

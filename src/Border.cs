@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Marks a side border of the play field.
+/// </summary>
+public class Border : MonoBehaviour {
+}

@@ -1,0 +1,5 @@
+public enum FullScreenAdType {
+	NONE,
+	INTERSTITIAL,
+	REWARDED
+}
