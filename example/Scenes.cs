@@ -90,7 +90,6 @@ public static class Scenes
 
 	static void Gameplay()
 	{
-		Services();
 		GameObject cam = Make("Main Camera", null, typeof(Camera), typeof(CameraFollow), typeof(CameraShake));
 		cam.tag = "MainCamera";
 		Off(Picture("WhiteOverlay", cam));
@@ -122,6 +121,8 @@ public static class Scenes
 		follow.target2 = game.char2.transform;
 		follow.SetTarget(follow.target1);
 		Menu(game);
+		// Last, so the services start after the menu they show the free offer on.
+		Services();
 	}
 
 	/// <summary>The services object, kept across loads; its copy in a reloaded scene destroys itself.</summary>
@@ -309,6 +310,9 @@ public static class Scenes
 		{
 			GameObject item = Make(i == 0 ? "Circle" : "char" + i, null, typeof(AchievementID));
 			item.GetComponent<AchievementID>().lockS = Label("Lock" + i, item, "LOCKED").gameObject;
+			// The first level, "Circle", keeps its lock as set: open.
+			if (i == 0)
+				Off(item.GetComponent<AchievementID>().lockS);
 		}
 	}
 
