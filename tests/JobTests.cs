@@ -1,0 +1,275 @@
+using System.IO;
+using System.Linq;
+using Notification;
+using UnityEngine;
+using Xunit;
+using static GameSession;
+
+/// <summary>
+/// One test a job of the start, driven by its commands through the scenes it builds.
+/// </summary>
+public class JobTests
+{
+	[Fact]
+	public void Start_GoesFromTheLoaderToTheMenuWithSavedCharactersSoundAndBonusIcons()
+	{
+		Start(("keyPlayerLeft", "char3"), ("isSound", 0), (BonusCurrency.DAILY_OFFER_TIME, HoursAgo(7)));
+		Assert.Equal("Gameplay", Application.loadedLevelName);
+		Assert.Equal("char3", Manage.currSpriteLeft.name);
+		Assert.Equal("char1", Manage.currSpriteRight.name);
+		Assert.True(Shown("SoundOff"));
+		Assert.False(Shown("SoundOn"));
+		Assert.True(Shown("Free"));
+		AssertNoException();
+	}
+
+	[Fact]
+	public void Round_GemsScoreStarsCountAndTheGameOverSavesAndShowsScores()
+	{
+		Start(("FirstTutorial", 1));
+		PlayToFirstGem();
+		Assert.Equal("1", Text("GameScore"));
+		Run("wait 1", "touch Char2 BottomBlockRight", "wait 0.2", "touch Char1 GemLeft");
+		Assert.Equal("2", Text("GameScore"));
+		Manage.RubyScoreIncreaseEvent();
+		Assert.Equal("1", Text("StarScore"));
+		DieOnSpike("Char1", "SpikeLeft");
+		Assert.Equal("SCORE   2", Text("MenuScore"));
+		Assert.Equal("BEST SCORE   2", Text("BestScore"));
+		Assert.Equal(2, PlayerPrefs.GetInt("key_hs"));
+		Assert.Equal(1, PlayerPrefs.GetInt(Stat.GAME_PLAYED));
+		Assert.Equal(1, Coins);
+		AssertNoException();
+	}
+
+	[Fact]
+	public void Tutorial_FirstLaunchPausesACharacterUntilATapThenPlays()
+	{
+		Start();
+		Run("tap Play", "wait 2", "touch Char1 BottomBlockLeft", "touch Char2 TutoRight");
+		Rigidbody2D flyer = Find("Char2").GetComponent<Rigidbody2D>();
+		Assert.True(GlobalData.isInTutorial);
+		Assert.Equal(Vector2.zero, flyer.velocity);
+		Assert.True(Shown("TutorialText"));
+		Run("hold 0.05");
+		Assert.NotEqual(Vector2.zero, flyer.velocity);
+		Run("touch Char2 GemRight");
+		Assert.Equal("0", Text("GameScore"));
+		DieOnSpike();
+		Assert.False(GlobalData.isInTutorial);
+		Assert.True(Shown("GameScore"));
+		Assert.False(PlayerPrefs.HasKey("key_hs"));
+
+		Run("click InGameMenu/Buttons.PauseGame", "click Pause/PauseButtons.ExitPressed", "wait 0.1", "tap Tutorial");
+		Assert.True(GlobalData.isInTutorial && GlobalData.tutoButtonPressed);
+		Assert.True(Shown("InGameMenu"));
+		Run("click InGameMenu/Buttons.ExitTutorial", "wait 0.1");
+		Assert.False(GlobalData.isInTutorial);
+		Assert.False(Shown("InGameMenu"));
+		AssertNoException();
+	}
+
+	[Fact]
+	public void Pause_StopsTimeResumeGoesOnAndExitReturnsToTheMenu()
+	{
+		Start(("FirstTutorial", 1));
+		PlayToFirstGem();
+		Run("click InGameMenu/Buttons.PauseGame");
+		Assert.True(Shown("Paused"));
+		Assert.Equal(0, Time.timeScale);
+		Run("click Pause/PauseButtons.DoResume");
+		Assert.False(Shown("Paused"));
+		Assert.Equal(1, Time.timeScale);
+		Run("click InGameMenu/Buttons.PauseGame", "click Pause/PauseButtons.ExitPressed", "wait 0.1");
+		Assert.Equal(1, Time.timeScale);
+		Assert.True(Shown("Play"));
+		Assert.False(Manage.gameStarted);
+		AssertNoException();
+	}
+
+	[Fact]
+	public void Sound_TurnsOffFromTheMenuOnFromThePauseScreenAndIsSaved()
+	{
+		string prefs = Path.GetTempFileName();
+		File.Delete(prefs);
+		Reset(("FirstTutorial", 1));
+		Program.Start(prefs);
+		Run("tap MusicOn");
+		Assert.True(Shown("SoundOff"));
+		Assert.True(SoundManager.Instance.bgSound1.mute);
+		Host.Quit();
+		Assert.Contains("isSound\t0", File.ReadAllText(prefs));
+
+		PlayToFirstGem();
+		Run("click InGameMenu/Buttons.PauseGame", "click Pause/PauseButtons.ToggleAudio");
+		Assert.True(Shown("PauseSoundOn"));
+		Assert.False(SoundManager.Instance.bgSound1.mute);
+		Host.Quit();
+		Assert.Contains("isSound\t1", File.ReadAllText(prefs));
+		File.Delete(prefs);
+		AssertNoException();
+	}
+
+	[Fact]
+	public void AdDecision_RevivalOfferRevivesOrTimesOutAndAStoppedVideoShowsTheError()
+	{
+		Start(("FirstTutorial", 1));
+		PlayToFirstGem();
+		Run("wait 75");
+		DieOnSpike();
+		Assert.True(Notify.canvas.activeSelf);
+		Assert.True(Shown("RevivalPanel"));
+		Run("click Notify.Revive");
+		Assert.False(Find("Char1").GetComponent<Character>().isDead);
+		Assert.False(Find("Char2").GetComponent<Character>().isDead);
+		Assert.Equal("1", Text("GameScore"));
+		Assert.True(Shown("Paused"));
+
+		Run("click Pause/PauseButtons.DoResume", "wait 1");
+		DieOnSpike();
+		Run("wait 2");
+		Assert.True(Shown("Play"));
+
+		PlayToFirstGem();
+		Run("wait 75");
+		DieOnSpike();
+		Run("wait 6");
+		Assert.False(Notify.canvas.activeSelf);
+		Assert.True(Shown("MenuScore"));
+
+		PlayToFirstGem();
+		Run("wait 75");
+		DieOnSpike();
+		Run("skip", "click Notify.Revive", "wait 1.1");
+		Assert.Equal("Oops", Text("Title"));
+		Assert.False(Shown("RevivalPanel"));
+		AssertNoException();
+	}
+
+	[Fact]
+	public void CoinsBonus_VideoPays80Then25AndTheFreeOfferPaysOnce()
+	{
+		Start((BonusCurrency.DAILY_OFFER_TIME, HoursAgo(7)));
+		Run("wait 41", "click Buttons.WatchAd");
+		Assert.Equal(80, Coins);
+		Run("click Buttons.WatchAd");
+		Assert.Equal(105, Coins);
+		Run("click Buttons.FreeOffer");
+		Assert.Equal(130, Coins);
+		Assert.False(BonusCurrency.CheckToShowDailyOffer());
+		AssertNoException();
+	}
+
+	[Fact]
+	public void RandomUnlock_Costs100CoinsAndGivesAnUnownedCharacter()
+	{
+		Start(("store_vc", 100));
+		Assert.True(Shown("UnlockCharacter"));
+		Run("click Buttons.UnlockRandomCharacter");
+		Assert.Equal(0, Coins);
+		Assert.True(Shown("CharacterUnlocked"));
+		Assert.Single(Enumerable.Range(1, Scenes.CHARACTERS - 1), i => IStore.IsPurchased("char" + i));
+		AssertNoException();
+	}
+
+	[Fact]
+	public void Shop_ScrollsPicksASideSelectsBuysShakesAndGoesBackToPlay()
+	{
+		Start(("FirstTutorial", 1), ("store_vc", 150));
+		Run("tap Store", "wait 0.1");
+		Assert.Equal("Purchase", Application.loadedLevelName);
+		Transform items = Find("Items").transform;
+		Run("click PurchasePage.ScrollRight", "wait 0.2", "click PurchasePage.ScrollRight");
+		Assert.True(items.localPosition.x < 0);
+		Run("click PurchasePage.PlayerSelectPressed CharSelect2", "click char0/PlayerInfo.Select");
+		Assert.Equal("char0", PlayerPrefs.GetString(PlayerPurchaseManager.KEY_PLAYER_RIGHT));
+		Run("click char3/PlayerInfo.Select");
+		Assert.True(IStore.IsPurchased("char3"));
+		Assert.Equal(50, Coins);
+		Assert.Equal("50", Text("StarBalance"));
+		Run("click char4/PlayerInfo.Select");
+		Assert.False(IStore.IsPurchased("char4"));
+		Assert.True(Find("StarBalance").GetComponent<Animation>().isPlaying);
+		Run("click PurchasePage.StartPlay", "wait 0.2");
+		Assert.Equal("Gameplay", Application.loadedLevelName);
+		Assert.True(Shown("Char1"));
+		Assert.Equal("char3", Manage.currSpriteRight.name);
+		AssertNoException();
+	}
+
+	[Fact]
+	public void Stats_ShowBestScoreGamesTotalAverageAndTimeSpent()
+	{
+		Start(("key_hs", 12), (Stat.GAME_PLAYED, 3), (Stat.TOTAL_SCORE, 250), (Stat.TIME_SPENT, 3725));
+		Run("tap Stat", "wait 0.1");
+		Assert.Equal("12", Text("BestScore"));
+		Assert.Equal("3", Text("GamesPlayed"));
+		Assert.Equal("250", Text("TotalScore"));
+		Assert.Equal("83", Text("Average"));
+		Assert.Equal("1h 2m 5s", Text("TimeSpent"));
+		AssertNoException();
+	}
+
+	[Fact]
+	public void RemoveAdsAndRestore_ChangeNothingWhileBillingIsUnpaid()
+	{
+		Start(("FirstTutorial", 1));
+		Run("tap Store", "wait 0.1", "click Buttons.RemoveAD", "click Buttons.RestorePurchase");
+		Assert.False(IStore.IsPurchased(".removead"));
+		Assert.True(Shown("RemoveAD"));
+		AssertNoException();
+	}
+
+	[Fact]
+	public void SocialButtons_ShareLikeShareInviteAchievementsLeaderboardRateMoreAndLanguage()
+	{
+		Start();
+		Run("tap Share", "tap Achievement", "tap Leaderboard");
+		Assert.Contains(Host.Log, l => l.Contains("NativeShare.shareImage"));
+		Assert.Contains(Host.Log, l => l.Contains("ShowAchievementsUI"));
+		Assert.Contains(Host.Log, l => l.Contains("ShowLeaderboardUI"));
+		Run("tap FB", "tap FBLike", "tap FBLike", "tap FBShare", "tap FBShare", "tap FBInvite", "tap FBInvite");
+		Assert.Equal(75, Coins);
+		Run("tap Rate");
+		Assert.Equal(1, PlayerPrefs.GetInt("reviewKey"));
+		Run("tap Plus", "wait 0.1");
+		Assert.Equal("MoreGames", Application.loadedLevelName);
+		Run("click Buttons.Back", "wait 0.1", "tap Language", "wait 0.1");
+		Assert.Equal("Language", Application.loadedLevelName);
+		AssertNoException();
+	}
+
+	[Fact]
+	public void RatingPrompt_OpensAfterEveryFifthGameUntilRated()
+	{
+		Start(("FirstTutorial", 1), (Stat.GAME_PLAYED, 4));
+		PlayToFirstGem();
+		DieOnSpike();
+		Assert.True(Shown("RateButtons"));
+		Run("click Notify.Rate");
+		Assert.False(Notify.canvas.activeSelf);
+		Assert.Equal(1, PlayerPrefs.GetInt("reviewKey"));
+		AssertNoException();
+	}
+
+	[Fact]
+	public void LevelScreen_EachLockFollowsOwnership()
+	{
+		Start(("store_char2", 1));
+		Run("click Buttons.Level", "wait 0.1");
+		Assert.False(Shown("Lock2"));
+		Assert.True(Shown("Lock3"));
+		AssertNoException();
+	}
+
+	[Fact]
+	public void Retry_ReloadsTheLiveLevel()
+	{
+		Start();
+		Manage before = Manage.Instance;
+		Run("click Buttons.Retry", "wait 0.1");
+		Assert.Equal("Gameplay", Application.loadedLevelName);
+		Assert.NotSame(before, Manage.Instance);
+		AssertNoException();
+	}
+}
