@@ -11,20 +11,18 @@ public static class Action {
 	}
 
 	public static IEnumerator MoveTo(GameObject go, Vector3 position, float time) {
-		Vector3 from = go.transform.localPosition;
-		for (float t = 0; t < time; t += Time.deltaTime) {
-			go.transform.localPosition = Vector3.Lerp(from, position, t / time);
-			yield return null;
-		}
-		go.transform.localPosition = position;
+		return Lerp(go.transform.localPosition, position, time, value => go.transform.localPosition = value);
 	}
 
 	public static IEnumerator ZoomTo(GameObject go, Vector3 scale, float time) {
-		Vector3 from = go.transform.localScale;
+		return Lerp(go.transform.localScale, scale, time, value => go.transform.localScale = value);
+	}
+
+	static IEnumerator Lerp(Vector3 from, Vector3 to, float time, System.Action<Vector3> set) {
 		for (float t = 0; t < time; t += Time.deltaTime) {
-			go.transform.localScale = Vector3.Lerp(from, scale, t / time);
+			set(Vector3.Lerp(from, to, t / time));
 			yield return null;
 		}
-		go.transform.localScale = scale;
+		set(to);
 	}
 }
