@@ -59,6 +59,8 @@ public class JobTests
 		Assert.False(GlobalData.isInTutorial);
 		Assert.True(Shown("GameScore"));
 		Assert.False(PlayerPrefs.HasKey("key_hs"));
+		Assert.Equal(0, PlayerPrefs.GetInt(Stat.GAME_PLAYED));
+		Assert.Equal(0, Coins);
 
 		Run("click InGameMenu/Buttons.PauseGame", "click Pause/PauseButtons.ExitPressed", "wait 0.1", "tap Tutorial");
 		Assert.True(GlobalData.isInTutorial && GlobalData.tutoButtonPressed);
