@@ -96,9 +96,10 @@ public class JobTests
 		File.Delete(prefs);
 		Reset(("FirstTutorial", 1));
 		Program.Start(prefs);
-		Run("tap MusicOn");
+		Run("tap MusicOn", "tap Achievement");
 		Assert.True(Shown("SoundOff"));
 		Assert.True(SoundManager.Instance.bgSound1.mute);
+		Assert.Null(SoundManager.Instance.effects.lastOneShot);
 		Host.Quit();
 		Assert.Contains("isSound\t0", File.ReadAllText(prefs));
 
@@ -106,6 +107,7 @@ public class JobTests
 		Run("click InGameMenu/Buttons.PauseGame", "click Pause/PauseButtons.ToggleAudio");
 		Assert.True(Shown("PauseSoundOn"));
 		Assert.False(SoundManager.Instance.bgSound1.mute);
+		Assert.Equal(SoundManager.Instance.buttonSound, SoundManager.Instance.effects.lastOneShot);
 		Host.Quit();
 		Assert.Contains("isSound\t1", File.ReadAllText(prefs));
 		File.Delete(prefs);

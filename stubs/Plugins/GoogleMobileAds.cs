@@ -21,30 +21,26 @@ namespace GoogleMobileAds.Api
 
 	public enum AdPosition { Bottom }
 
-	public class Reward : EventArgs
-	{
-		public string Type { get; set; } = "reward";
-		public double Amount { get; set; } = 1;
-	}
+	public class Reward : EventArgs { }
 
-	public class AdFailedToLoadEventArgs : EventArgs
-	{
-		public string Message { get; set; }
-	}
+	public class AdFailedToLoadEventArgs : EventArgs { }
 
 	public class BannerView
 	{
 		public string UnitId { get; }
-		public bool IsLoaded { get; private set; }
 		/// <summary>Whether the banner is on screen.</summary>
 		public bool IsShown { get; private set; }
 
+		bool loaded;
+
 		public BannerView(string unitId, AdSize size, AdPosition position) { UnitId = unitId; }
 
-		public void LoadAd(AdRequest request) { IsLoaded = true; }
+		public void LoadAd(AdRequest request) { loaded = true; }
 
+		/// <summary>A banner shows once it is loaded.</summary>
 		public void Show()
 		{
+			if (!loaded) return;
 			if (!IsShown) Debug.Log("AdMob banner shown: " + UnitId);
 			IsShown = true;
 		}

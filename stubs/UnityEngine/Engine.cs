@@ -284,11 +284,6 @@ namespace UnityEngine
             coroutines.Remove(c);
         }
 
-        internal static void StopCoroutine(MonoBehaviour owner, IEnumerator routine)
-        {
-            foreach (var c in coroutines.Where(c => c.owner == (object)owner && c.routine == routine).ToList()) StopCoroutine(c);
-        }
-
         internal static void StopCoroutines(MonoBehaviour owner)
         {
             if (coroutines.Count == 0) return;
@@ -313,9 +308,6 @@ namespace UnityEngine
 
         internal static void CancelInvoke(MonoBehaviour target, string method) =>
             invokes.RemoveAll(i => ReferenceEquals(i.target, target) && (method == null || i.method == method));
-
-        internal static bool IsInvoking(MonoBehaviour target, string method) =>
-            invokes.Any(i => ReferenceEquals(i.target, target) && (method == null || i.method == method));
 
         static void RunInvokes()
         {

@@ -16,7 +16,6 @@ namespace UnityEngine
         public string tag = "Untagged";
         public int layer;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, true) { }
         public GameObject(string name, params Type[] components) : this(name, true)
         {
@@ -43,7 +42,6 @@ namespace UnityEngine
                 return true;
             }
         }
-        public bool isStatic { get; set; }
 
         public void SetActive(bool value)
         {
@@ -61,30 +59,6 @@ namespace UnityEngine
             return null;
         }
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
-        public Component GetComponent(string typeName)
-        {
-            foreach (var c in comps)
-                if (!c.destroyed && c.GetType().Name == typeName) return c;
-            return null;
-        }
-        public T[] GetComponents<T>()
-        {
-            var list = new List<T>();
-            foreach (var c in comps) if (!c.destroyed && c is T t) list.Add(t);
-            return list.ToArray();
-        }
-        public T GetComponentInChildren<T>()
-        {
-            if (!activeInHierarchy) return default;
-            var c = GetComponent<T>();
-            if (c != null) return c;
-            foreach (var child in tr.children)
-            {
-                var found = child.gameObject.GetComponentInChildren<T>();
-                if (found != null) return found;
-            }
-            return default;
-        }
 
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
         public Component AddComponent(Type type)
@@ -98,13 +72,6 @@ namespace UnityEngine
         }
 
         public void SendMessage(string methodName, object value = null) => Engine.SendMessage(this, methodName, value, true);
-        public void SendMessage(string methodName, object value, SendMessageOptions options) =>
-            Engine.SendMessage(this, methodName, value, options == SendMessageOptions.RequireReceiver);
-        public void BroadcastMessage(string methodName, object value = null)
-        {
-            Engine.SendMessage(this, methodName, value, false);
-            foreach (var child in tr.children.ToArray()) child.gameObject.BroadcastMessage(methodName, value);
-        }
 
         /// <summary>The first active object with this name, or with this "A/B" path of names.</summary>
         public static GameObject Find(string name)
@@ -128,22 +95,5 @@ namespace UnityEngine
             }
             return null;
         }
-
-        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            foreach (var go in Engine.objects)
-                if (!go.destroyed && go.activeInHierarchy && go.tag == tag) return go;
-            return null;
-        }
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            var list = new List<GameObject>();
-            foreach (var go in Engine.objects)
-                if (!go.destroyed && go.activeInHierarchy && go.tag == tag) list.Add(go);
-            return list.ToArray();
-        }
     }
-
-    public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 }

@@ -11,12 +11,10 @@ namespace UnityEngine
         None = 0,
         FreezePositionX = 1,
         FreezePositionY = 2,
-        FreezePosition = 3,
-        FreezeRotation = 4,
-        FreezeAll = 7
+        FreezeRotation = 4
     }
 
-    public enum ForceMode2D { Force = 0, Impulse = 1 }
+    public enum ForceMode2D { Force = 0 }
 
     public class Rigidbody2D : Component
     {
@@ -26,7 +24,6 @@ namespace UnityEngine
         public float angularVelocity;
         public float gravityScale = 1;
         public float drag;
-        public float angularDrag = 0.05f;
         public float mass = 1;
         public bool isKinematic;
         public bool simulated = true;
@@ -38,7 +35,6 @@ namespace UnityEngine
             get => transform.localEulerAngles.z;
             set { var e = transform.localEulerAngles; transform.localEulerAngles = new Vector3(e.x, e.y, value); }
         }
-        public Vector2 position { get => transform.position; set => transform.position = value; }
 
         /// <summary>Adds force / mass to the velocity (the game's forces are one-off pushes).</summary>
         public void AddForce(Vector2 force) => AddForce(force, ForceMode2D.Force);
@@ -47,11 +43,6 @@ namespace UnityEngine
             if (isKinematic) return;
             velocity += force / (mass > 0 ? mass : 1);
         }
-        public void AddTorque(float torque) { if (!isKinematic) angularVelocity += torque / (mass > 0 ? mass : 1); }
-        public void MovePosition(Vector2 p) => position = p;
-        public void MoveRotation(float angle) => rotation = angle;
-        public void Sleep() { }
-        public void WakeUp() { }
 
         internal void Step(float dt)
         {
@@ -76,9 +67,7 @@ namespace UnityEngine
     {
         public bool isTrigger;
         public Vector2 offset;
-        public Rigidbody2D attachedRigidbody => GetComponent<Rigidbody2D>();
         internal virtual bool Holds(Vector2 point) => false;
-        public bool OverlapPoint(Vector2 point) => Holds(point);
         internal Vector2 Center => (Vector2)transform.position + offset;
     }
 
@@ -101,23 +90,10 @@ namespace UnityEngine
     public struct RaycastHit2D
     {
         public Collider2D collider { get; internal set; }
-        public Vector2 point { get; internal set; }
-        public float distance { get; internal set; }
-        public Transform transform => collider != null ? collider.transform : null;
-        public Rigidbody2D rigidbody => collider != null ? collider.attachedRigidbody : null;
-        public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
     }
 
     public static class Physics2D
     {
-        public const int DefaultRaycastLayers = ~(1 << 2);
-        public static Vector2 gravity => Rigidbody2D.Gravity;
-
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction) =>
-            Raycast(origin, direction, float.PositiveInfinity, DefaultRaycastLayers);
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance) =>
-            Raycast(origin, direction, distance, DefaultRaycastLayers);
-
         /// <summary>The first active, enabled collider on a masked layer whose shape holds <paramref name="origin"/>.</summary>
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask)
         {
@@ -126,11 +102,9 @@ namespace UnityEngine
                 if (go.destroyed || !go.activeInHierarchy || (layerMask & (1 << go.layer)) == 0) continue;
                 foreach (var c in go.comps)
                     if (c is Collider2D col && !col.destroyed && col.enabled && col.Holds(origin))
-                        return new RaycastHit2D { collider = col, point = origin, distance = 0 };
+                        return new RaycastHit2D { collider = col };
             }
             return default;
         }
-
-        public static Collider2D OverlapPoint(Vector2 point) => Raycast(point, Vector2.zero).collider;
     }
 }

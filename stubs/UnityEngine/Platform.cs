@@ -16,24 +16,13 @@ namespace UnityEngine
         public static int loadedLevel => Engine.loadedLevel;
         public static string loadedLevelName =>
             Engine.loadedLevel >= 0 && Engine.loadedLevel < Engine.scenes.Count ? Engine.scenes[Engine.loadedLevel].name : "";
-        public static int levelCount => Engine.scenes.Count;
-        public static bool isPlaying => true;
-        public static bool isMobilePlatform => false;
-        public static bool isEditor => false;
         public static void OpenURL(string url) => Engine.Write("OpenURL: " + url);
-        public static void Quit()
-        {
-            Engine.Write("Application.Quit");
-            PlayerPrefs.Save();
-        }
     }
 
     public static class Time
     {
         public static float deltaTime => Engine.deltaTime;
         public static float time => (float)Engine.time;
-        public static float unscaledDeltaTime => Engine.FrameSeconds;
-        public static int frameCount => Engine.frame;
         public static float timeScale
         {
             get => Engine.timeScale;
@@ -60,18 +49,11 @@ namespace UnityEngine
         public static bool GetMouseButton(int button) => button == 0 && down;
         public static bool GetMouseButtonUp(int button) => button == 0 && released;
         public static Vector3 mousePosition => pos;
-        public static int touchCount => down ? 1 : 0;
     }
 
     public static class Debug
     {
         public static void Log(object message) => Engine.Write(message?.ToString() ?? "Null");
-        public static void LogWarning(object message) => Engine.Write("Warning: " + (message?.ToString() ?? "Null"));
-        public static void LogError(object message) => Engine.Write("Error: " + (message?.ToString() ?? "Null"));
-        public static void LogException(Exception exception) => Engine.LogException(exception);
-        public static void Log(object message, Object context) => Log(message);
-        public static void LogWarning(object message, Object context) => LogWarning(message);
-        public static void LogError(object message, Object context) => LogError(message);
     }
 
     public static class PlayerPrefs
@@ -81,13 +63,10 @@ namespace UnityEngine
 
         public static int GetInt(string key, int defaultValue = 0) => values.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
         public static void SetInt(string key, int value) => values[key] = value;
-        public static float GetFloat(string key, float defaultValue = 0) => values.TryGetValue(key, out var v) && v is float f ? f : defaultValue;
         public static void SetFloat(string key, float value) => values[key] = value;
         public static string GetString(string key, string defaultValue = "") => values.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
         public static void SetString(string key, string value) => values[key] = value ?? "";
         public static bool HasKey(string key) => values.ContainsKey(key);
-        public static void DeleteKey(string key) => values.Remove(key);
-        public static void DeleteAll() => values.Clear();
 
         /// <summary>Writes every value to the host's file, one "type key value" line each, when a file is named.</summary>
         public static void Save()
@@ -163,16 +142,6 @@ namespace UnityEngine
     {
         public static void ShowAchievementsUI() => Engine.Write("Social.ShowAchievementsUI: no platform signed in");
         public static void ShowLeaderboardUI() => Engine.Write("Social.ShowLeaderboardUI: no platform signed in");
-        public static void ReportScore(long score, string board, Action<bool> callback)
-        {
-            Engine.Write("Social.ReportScore " + score + " to " + board + ": no platform signed in");
-            callback?.Invoke(false);
-        }
-        public static void ReportProgress(string id, double progress, Action<bool> callback)
-        {
-            Engine.Write("Social.ReportProgress " + id + " " + progress.ToString(CultureInfo.InvariantCulture) + ": no platform signed in");
-            callback?.Invoke(false);
-        }
     }
 
     /// <summary>A Java class on the Android side, which is not here: each static call is logged.</summary>
@@ -190,8 +159,6 @@ namespace UnityEngine
             }
             Engine.Write("AndroidJavaClass " + className + "." + methodName + "(" + string.Join(", ", parts) + ")");
         }
-        public T CallStatic<T>(string methodName, params object[] args) { CallStatic(methodName, args); return default; }
-        public T GetStatic<T>(string fieldName) => default;
         public void Dispose() { }
     }
 
@@ -208,12 +175,6 @@ namespace UnityEngine
                 case "UI": return 5;
                 default: return -1;
             }
-        }
-        public static int GetMask(params string[] names)
-        {
-            int mask = 0;
-            foreach (var n in names) { int l = NameToLayer(n); if (l >= 0) mask |= 1 << l; }
-            return mask;
         }
     }
 }

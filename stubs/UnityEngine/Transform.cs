@@ -22,7 +22,6 @@ namespace UnityEngine
             set => localPos = parentT == null ? value : value - parentT.position;
         }
         public Vector3 localScale { get => scale; set => scale = value; }
-        public Vector3 lossyScale => parentT == null ? scale : Vector3.Scale(parentT.lossyScale, scale);
 
         public Vector3 localEulerAngles
         {
@@ -39,19 +38,9 @@ namespace UnityEngine
             get => parentT == null ? localRot : parentT.rotation * localRot;
             set => localRotation = parentT == null ? value : Quaternion.Inverse(parentT.rotation) * value;
         }
-        public Vector3 eulerAngles
-        {
-            get => parentT == null ? localEuler : rotation.eulerAngles;
-            set => rotation = Quaternion.Euler(value);
-        }
-        public Vector3 right => rotation * Vector3.right;
-        public Vector3 up => rotation * Vector3.up;
-        public Vector3 forward => rotation * Vector3.forward;
 
         public Transform parent { get => parentT; set => SetParent(value, true); }
-        public Transform root { get { var t = this; while (t.parentT != null) t = t.parentT; return t; } }
 
-        public void SetParent(Transform newParent) => SetParent(newParent, true);
         public void SetParent(Transform newParent, bool worldPositionStays)
         {
             if (newParent == parentT) return;
@@ -72,9 +61,6 @@ namespace UnityEngine
             if (index < 0 || index >= children.Count) throw new ArgumentOutOfRangeException(nameof(index), "Transform child out of bounds");
             return children[index];
         }
-        public int GetSiblingIndex() => parentT == null ? 0 : parentT.children.IndexOf(this);
-        public void SetAsLastSibling() { if (parentT != null) { parentT.children.Remove(this); parentT.children.Add(this); } }
-        public void SetAsFirstSibling() { if (parentT != null) { parentT.children.Remove(this); parentT.children.Insert(0, this); } }
 
         /// <summary>The child with this name, or the descendant with this "a/b" path; inactive ones included.</summary>
         public Transform Find(string path)
@@ -89,13 +75,9 @@ namespace UnityEngine
             }
             return t;
         }
-        public Transform FindChild(string path) => Find(path);
-        public bool IsChildOf(Transform p) { for (var t = this; t != null; t = t.parentT) if (t == p) return true; return false; }
 
         public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
 
-        public void LookAt(Transform target) => LookAt(target.position, Vector3.up);
-        public void LookAt(Vector3 worldPosition) => LookAt(worldPosition, Vector3.up);
         public void LookAt(Vector3 worldPosition, Vector3 worldUp)
         {
             Vector3 dir = worldPosition - position;
@@ -108,10 +90,5 @@ namespace UnityEngine
             if (eulers.x == 0 && eulers.y == 0) { localEulerAngles = localEuler + new Vector3(0, 0, eulers.z); return; }
             localRotation = localRot * Quaternion.Euler(eulers);
         }
-        public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
-        public void Translate(Vector3 delta) => localPos += delta;
-        public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z));
-
-        public Vector3 TransformPoint(Vector3 p) => position + rotation * Vector3.Scale(lossyScale, p);
     }
 }
