@@ -27,7 +27,7 @@ public class SoundManager : MonoBehaviour {
 		bgSound1.Play();
 	}
 
-	public static bool IsSoundOn() {
+	static bool IsSoundOn() {
 		return PlayerPrefs.GetInt("isSound", 1) != 0;
 	}
 
