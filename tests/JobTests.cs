@@ -24,7 +24,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Round_GemsScoreStarsCountAndTheGameOverSavesAndShowsScores()
+	public void Round_GemsScoreStarsCountTheGameOverSavesAndShowsScoresAndAFallEndsIt()
 	{
 		Start(("FirstTutorial", 1));
 		PlayToFirstGem();
@@ -39,6 +39,9 @@ public class JobTests
 		Assert.Equal(2, PlayerPrefs.GetInt("key_hs"));
 		Assert.Equal(1, PlayerPrefs.GetInt(Stat.GAME_PLAYED));
 		Assert.Equal(1, Coins);
+
+		Run("tap Play", "wait 2", "touch Char1 BottomBlockLeft", "wait 2");
+		Assert.True(Find("Char2").GetComponent<Character>().isDead);
 		AssertNoException();
 	}
 
@@ -114,39 +117,49 @@ public class JobTests
 		AssertNoException();
 	}
 
-	[Fact]
-	public void AdDecision_RevivalOfferRevivesOrTimesOutAndAStoppedVideoShowsTheError()
+	/// <summary>A round past the first ad's 70 s of play, ended on a spike.</summary>
+	static void LongRound()
 	{
-		Start(("FirstTutorial", 1));
 		PlayToFirstGem();
 		Run("wait 75");
 		DieOnSpike();
-		Assert.True(Notify.canvas.activeSelf);
+	}
+
+	[Fact]
+	public void AdDecision_RevivalOfferTimesOutIsStoppedOrRevivesWithInterstitialsBetween()
+	{
+		Start(("FirstTutorial", 1), ("reviewKey", 1));
+		LongRound();
 		Assert.True(Shown("RevivalPanel"));
+		Run("wait 6");
+		Assert.False(Notify.canvas.activeSelf);
+		Assert.True(Shown("MenuScore"));
+
+		LongRound();
+		Assert.False(Notify.canvas.activeSelf);
+		Assert.Contains(Host.Log, l => l.Contains("interstitial shown"));
+		Run("wait 2");
+		Assert.True(Shown("Play"));
+
+		LongRound();
+		Run("skip", "click Notify.Revive", "wait 1.1");
+		Assert.Equal("Oops", Text("Title"));
+		Assert.False(Shown("RevivalPanel"));
+		Run("click Notify.ClosePopUp", "wait 0.1");
+		Assert.True(Shown("Play"));
+
+		// An interstitial, then no second revival offer after that video: no ad at all.
+		LongRound();
+		Run("wait 2");
+		LongRound();
+		Assert.False(Notify.canvas.activeSelf);
+		Assert.True(Shown("Play"));
+		LongRound();
 		Run("click Notify.Revive");
 		Assert.False(Find("Char1").GetComponent<Character>().isDead);
 		Assert.False(Find("Char2").GetComponent<Character>().isDead);
 		Assert.Equal("1", Text("GameScore"));
 		Assert.True(Shown("Paused"));
-
-		Run("click Pause/PauseButtons.DoResume", "wait 1");
-		DieOnSpike();
-		Run("wait 2");
-		Assert.True(Shown("Play"));
-
-		PlayToFirstGem();
-		Run("wait 75");
-		DieOnSpike();
-		Run("wait 6");
-		Assert.False(Notify.canvas.activeSelf);
-		Assert.True(Shown("MenuScore"));
-
-		PlayToFirstGem();
-		Run("wait 75");
-		DieOnSpike();
-		Run("skip", "click Notify.Revive", "wait 1.1");
-		Assert.Equal("Oops", Text("Title"));
-		Assert.False(Shown("RevivalPanel"));
 		AssertNoException();
 	}
 
