@@ -15,6 +15,7 @@ public static class Program
 
 	public static int Main(string[] args)
 	{
+		int buttonExceptions = 0;
 		Start(args.Length > 0 ? args[0] : null);
 		string line;
 		while ((line = Console.ReadLine()) != null)
@@ -28,9 +29,15 @@ public static class Program
 			{
 				Console.WriteLine("error: " + e.Message);
 			}
+			catch (TargetInvocationException e)
+			{
+				// A clicked button's method threw: logged and counted, as the engine does.
+				Console.Error.WriteLine(e.InnerException);
+				buttonExceptions++;
+			}
 		}
 		Host.Quit();
-		return Host.ExceptionsLogged > 0 ? 1 : 0;
+		return Host.ExceptionsLogged + buttonExceptions > 0 ? 1 : 0;
 	}
 
 	/// <summary>Launches the game as the engine does: the scenes in build order, then scene 0.</summary>
