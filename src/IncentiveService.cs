@@ -23,7 +23,11 @@ public class IncentiveService : MonoBehaviour {
 		Instance = this;
 	}
 
+	/// <summary>
+	/// Shows the incentive icons now and on each menu after, until a celebration pays.
+	/// </summary>
 	public void CheckToShowOffer() {
+		BonusCurrency.isNeedToShow = true;
 		BonusCurrency.Instance.ShowIncentiveIcons();
 	}
 
