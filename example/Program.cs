@@ -3,7 +3,6 @@
 using System;
 using System.Globalization;
 using System.Linq;
-using System.Reflection;
 using GoogleMobileAds.Api;
 using Notification;
 using UnityEngine;
@@ -15,7 +14,6 @@ public static class Program
 
 	public static int Main(string[] args)
 	{
-		int buttonExceptions = 0;
 		Start(args.Length > 0 ? args[0] : null);
 		string line;
 		while ((line = Console.ReadLine()) != null)
@@ -29,15 +27,9 @@ public static class Program
 			{
 				Console.WriteLine("error: " + e.Message);
 			}
-			catch (TargetInvocationException e)
-			{
-				// A clicked button's method threw: logged and counted, as the engine does.
-				Console.Error.WriteLine(e.InnerException);
-				buttonExceptions++;
-			}
 		}
 		Host.Quit();
-		return Host.ExceptionsLogged + buttonExceptions > 0 ? 1 : 0;
+		return Host.ExceptionsLogged > 0 ? 1 : 0;
 	}
 
 	/// <summary>Launches the game as the engine does: the scenes in build order, then scene 0.</summary>
@@ -58,9 +50,9 @@ public static class Program
 			return;
 		switch (words[0])
 		{
-			case "wait": Host.Wait(Seconds(words[1])); break;
+			case "wait": Host.Wait(Seconds(Argument(words, 1))); break;
 			case "tap":
-				Vector3 at = Find(words[1]).transform.position;
+				Vector3 at = Find(Argument(words, 1)).transform.position;
 				Host.SetPointer(true, at);
 				Host.Frame();
 				Host.SetPointer(false, at);
@@ -68,46 +60,43 @@ public static class Program
 				break;
 			case "hold":
 				Host.SetPointer(true, AWAY);
-				Host.Wait(Seconds(words[1]));
+				Host.Wait(Seconds(Argument(words, 1)));
 				Host.SetPointer(false, AWAY);
 				Host.Frame();
 				break;
-			case "click": Click(words[1], words.Length > 2 ? words[2] : null); Host.Frame(); break;
+			case "click":
+				if (!Host.Click(Find(Argument(words, 1))))
+					throw new ArgumentException(words[1] + " is not a button");
+				Host.Frame();
+				break;
 			case "touch":
-			case "leave": Host.Touch(Find(words[1]), Find(words[2]), words[0] == "touch"); Host.Frame(); break;
+			case "leave": Host.Touch(Find(Argument(words, 1)), Find(Argument(words, 2)), words[0] == "touch"); Host.Frame(); break;
 			case "skip": RewardBasedVideoAd.Instance.viewerClosesEarly = true; break;
 			case "show": Console.Write(Show()); break;
 			default: Console.WriteLine("unknown command: " + words[0]); break;
 		}
 	}
 
+	static string Argument(string[] words, int index)
+	{
+		if (index >= words.Length)
+			throw new ArgumentException(words[0] + ": missing argument");
+		return words[index];
+	}
+
 	static float Seconds(string word)
 	{
-		return float.Parse(word, CultureInfo.InvariantCulture);
+		if (!float.TryParse(word, NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds))
+			throw new ArgumentException("not a number of seconds: " + word);
+		return seconds;
 	}
 
 	static GameObject Find(string name)
 	{
 		GameObject go = GameObject.Find(name);
 		if (go == null)
-			throw new ArgumentException("no active object named " + name);
+			throw new ArgumentException("nothing named " + name + " on screen");
 		return go;
-	}
-
-	/// <summary>A UI button: [NAME/]Type.Method, with an optional argument (an object's name for a GameObject).</summary>
-	static void Click(string target, string argument)
-	{
-		int slash = target.LastIndexOf('/');
-		string objectName = slash < 0 ? null : target.Substring(0, slash);
-		string[] typeAndMethod = target.Substring(slash + 1).Split('.');
-		Type type = new[] { typeof(Manage).Assembly, typeof(Host).Assembly }.SelectMany(a => a.GetTypes()).First(t => t.Name == typeAndMethod[0]);
-		Component component = (objectName == null ? Host.Objects.Where(o => o.activeInHierarchy) : new[] { Find(objectName) })
-			.Select(o => o.GetComponent(type)).FirstOrDefault(c => c != null);
-		if (component == null)
-			throw new ArgumentException("no active " + type.Name);
-		MethodInfo method = component.GetType().GetMethods().First(m => m.Name == typeAndMethod[1] && m.GetParameters().Length == (argument == null ? 0 : 1));
-		object[] arguments = argument == null ? new object[0] : new object[] { method.GetParameters()[0].ParameterType == typeof(GameObject) ? Find(argument) : argument };
-		method.Invoke(method.IsStatic ? null : component, arguments);
 	}
 
 	static bool InPopup(Transform t)
@@ -115,7 +104,7 @@ public static class Program
 		return t != null && (t.gameObject == Notify.canvas || InPopup(t.parent));
 	}
 
-	/// <summary>What a player sees: the scene, each active text, an open popup and the coins.</summary>
+	/// <summary>What a player sees: the scene, each active text, the buttons on screen, an open popup and the coins.</summary>
 	public static string Show()
 	{
 		var lines = new System.Text.StringBuilder();
@@ -123,6 +112,8 @@ public static class Program
 		var texts = Host.Objects.Where(o => o.activeInHierarchy && o.GetComponent<Text>() != null).ToLookup(o => InPopup(o.transform));
 		foreach (GameObject o in texts[false])
 			lines.AppendLine("  " + o.name + ": " + o.GetComponent<Text>().text);
+		lines.AppendLine("tap: " + string.Join(" ", Host.Objects.Where(o => o.activeInHierarchy && o.layer == 5).Select(o => o.name)));
+		lines.AppendLine("click: " + string.Join(" ", Host.Objects.Where(o => o.activeInHierarchy && o.GetComponent<Button>() != null).Select(o => o.name)));
 		if (texts[true].Any())
 			lines.AppendLine("popup: " + string.Join(" | ", texts[true].Select(o => o.GetComponent<Text>().text)));
 		if (Manage.currSpriteLeft != null && Manage.currSpriteRight != null)

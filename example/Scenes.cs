@@ -17,8 +17,8 @@ public static class Scenes
 		Host.AddScene("Level", Level);
 		Host.AddScene("Purchase", Purchase);
 		Host.AddScene("Stat", StatScene);
-		Host.AddScene("Language", () => Make("Back", null, typeof(Buttons)));
-		Host.AddScene("MoreGames", () => Make("Back", null, typeof(Buttons)));
+		Host.AddScene("Language", () => Back());
+		Host.AddScene("MoreGames", () => Back());
 	}
 
 	static GameObject Make(string name, GameObject parent, params Type[] components)
@@ -27,6 +27,21 @@ public static class Scenes
 		if (parent != null)
 			go.transform.parent = parent.transform;
 		return go;
+	}
+
+	/// <summary>Makes the object a UI button that calls the handler when pressed.</summary>
+	static GameObject OnClick(GameObject go, System.Action handler)
+	{
+		go.AddComponent<Button>().onClick.AddListener(handler);
+		return go;
+	}
+
+	/// <summary>The Back button, which returns to the menu.</summary>
+	static Buttons Back()
+	{
+		Buttons buttons = Part<Buttons>("Back", null);
+		OnClick(buttons.gameObject, buttons.Back);
+		return buttons;
 	}
 
 	static GameObject Off(GameObject go)
@@ -73,6 +88,7 @@ public static class Scenes
 	{
 		GameObject card = Make("char" + i, parent, typeof(PlayerInfo));
 		PlayerInfo info = card.GetComponent<PlayerInfo>();
+		OnClick(card, info.Select);
 		info.selectedSprite = new Sprite("selected");
 		info.deslectedSprite = new Sprite("deselected");
 		info.bg = UIImage("Bg", card);
@@ -95,6 +111,9 @@ public static class Scenes
 		Off(Picture("WhiteOverlay", cam));
 
 		GameObject inGameMenu = Off(Make("InGameMenu", null, typeof(Buttons)));
+		Buttons inGame = inGameMenu.GetComponent<Buttons>();
+		OnClick(Make("PauseButton", inGameMenu), inGame.PauseGame);
+		OnClick(Make("ExitTutorial", inGameMenu), inGame.ExitTutorial);
 		ScoreManager scores = Part<ScoreManager>("ScoreManager", null);
 		scores.inGameMenu = inGameMenu;
 		scores.tutorial = Label("TutorialText", scores.gameObject, "");
@@ -142,7 +161,10 @@ public static class Scenes
 		notify.message = Label("Message", notify.popUp, "");
 		notify.revivalPanel = Make("RevivalPanel", notify.popUp, typeof(Revival));
 		notify.revivalPanel.GetComponent<Revival>().full = UIImage("Countdown", notify.revivalPanel);
+		OnClick(Make("Revive", notify.revivalPanel), notify.Revive);
 		notify.rateButtons = Make("RateButtons", notify.popUp);
+		OnClick(Make("RateButton", notify.rateButtons), notify.Rate);
+		OnClick(Make("Close", notify.popUp), Notify.ClosePopUp);
 		notify.popUp.SetActive(false);
 	}
 
@@ -220,8 +242,10 @@ public static class Scenes
 		GameObject pause = Make("Pause", null, typeof(PauseButtons));
 		Set(manage, "_pause", pause);
 		PauseButtons pauseSound = pause.GetComponent<PauseButtons>();
-		pauseSound.soundOnButton = Label("PauseSoundOn", pause, "SOUND ON").gameObject;
-		pauseSound.soundOffButton = Label("PauseSoundOff", pause, "SOUND OFF").gameObject;
+		pauseSound.soundOnButton = OnClick(Label("PauseSoundOn", pause, "SOUND ON").gameObject, pauseSound.ToggleAudio);
+		pauseSound.soundOffButton = OnClick(Label("PauseSoundOff", pause, "SOUND OFF").gameObject, pauseSound.ToggleAudio);
+		OnClick(Make("Resume", pause), pauseSound.DoResume);
+		OnClick(Make("Exit", pause), pauseSound.ExitPressed);
 		Label("Paused", pause, "PAUSED");
 		Off(pause);
 
@@ -235,25 +259,29 @@ public static class Scenes
 		scores.bestScoreBadge = Label("BestScoreBadge", canvas, "NEW BEST").gameObject;
 		scores.highScoreParty = Off(Make("HighScoreParty", canvas));
 
+		Buttons menuButtons = menu.GetComponent<Buttons>();
+		OnClick(Make("Level", canvas), menuButtons.Level);
+		OnClick(Make("Settings", canvas), menuButtons.SettingsOptions);
+		OnClick(Make("Retry", canvas), menuButtons.Retry);
 		BonusCurrency bonus = menu.GetComponent<BonusCurrency>();
 		GameObject incentive = Make("Incentive", canvas, typeof(IncentiveService));
 		manage.incentiveService = incentive;
-		bonus.watchAdButton = Label("WatchAd", incentive, "WATCH AD FOR COINS").gameObject;
+		bonus.watchAdButton = OnClick(Label("WatchAd", incentive, "WATCH AD FOR COINS").gameObject, menuButtons.WatchAd);
 		bonus.successButton = Label("Success", incentive, "+25 COINS").gameObject;
 		bonus.successButton80 = Label("Success80", incentive, "+80 COINS").gameObject;
-		bonus.freeButton = Label("Free", incentive, "FREE COINS").gameObject;
+		bonus.freeButton = OnClick(Label("Free", incentive, "FREE COINS").gameObject, menuButtons.FreeOffer);
 		incentive.GetComponent<IncentiveService>().success = bonus.successButton;
 		bonus.successParticle = Part<ParticleSystem>("SuccessParticle", incentive);
 		bonus.successParticle80 = Part<ParticleSystem>("Success80Particle", incentive);
 		bonus.fbOption = Make("FBOption", canvas).transform;
-		bonus.likeButton = Label("LikeButton", bonus.fbOption.gameObject, "LIKE").gameObject;
+		bonus.likeButton = OnClick(Label("LikeButton", bonus.fbOption.gameObject, "LIKE").gameObject, menuButtons.Like);
 		UIImage("Image", bonus.likeButton);
-		bonus.shareButton = Label("ShareButton", bonus.fbOption.gameObject, "SHARE").gameObject;
+		bonus.shareButton = OnClick(Label("ShareButton", bonus.fbOption.gameObject, "SHARE").gameObject, menuButtons.ShareOnFB);
 		UIImage("Image", bonus.shareButton);
 		bonus.settingsOption = Make("SettingsOption", canvas).transform;
-		bonus.music = Make("MusicOption", bonus.settingsOption.gameObject);
-		bonus.language = Make("LanguageOption", bonus.settingsOption.gameObject);
-		bonus.unlockCharacterButton = Off(Label("UnlockCharacter", canvas, "UNLOCK A CHARACTER: 100").gameObject);
+		bonus.music = OnClick(Make("MusicOption", bonus.settingsOption.gameObject), menuButtons.ToggleSound);
+		bonus.language = OnClick(Make("LanguageOption", bonus.settingsOption.gameObject), menuButtons.Language);
+		bonus.unlockCharacterButton = OnClick(Off(Label("UnlockCharacter", canvas, "UNLOCK A CHARACTER: 100").gameObject), menuButtons.UnlockRandomCharacter);
 		bonus.characterUnlockSuccess = Off(Label("CharacterUnlocked", canvas, "NEW CHARACTER").gameObject);
 		bonus.characterImage = UIImage("UnlockedImage", bonus.characterUnlockSuccess);
 		bonus.characterUnclockSuccesParticle = Part<ParticleSystem>("UnlockParticle", bonus.characterUnlockSuccess);
@@ -265,7 +293,7 @@ public static class Scenes
 			players.purchasableItems[i] = Card(i, players.playerCharacterHolder);
 
 		MenuButtons buttons = Part<MenuButtons>("MenuButtons", null);
-		Set(buttons, "buttons", menu.GetComponent<Buttons>());
+		Set(buttons, "buttons", menuButtons);
 		Set(buttons, "pauseButtons", menuSound);
 		buttons.menuCanvas = canvas;
 		buttons.char1 = game.char1.gameObject;
@@ -305,7 +333,7 @@ public static class Scenes
 
 	static void Level()
 	{
-		Make("Back", null, typeof(Buttons));
+		Back();
 		for (int i = 0; i < CHARACTERS; i++)
 		{
 			GameObject item = Make(i == 0 ? "Circle" : "char" + i, null, typeof(AchievementID));
@@ -332,7 +360,7 @@ public static class Scenes
 	static void Purchase()
 	{
 		PurchasePage page = Part<PurchasePage>("PurchasePage", null);
-		Make("Buttons", null, typeof(Buttons));
+		Buttons buttons = Back();
 		page.selectedItemSprite = new Sprite("selected");
 		page.deselectedItemSprite = new Sprite("deselected");
 		page.UIStarBalance = Label("StarBalance", null, "0");
@@ -341,24 +369,28 @@ public static class Scenes
 		page.purchaseItemHolder = Make("Items", null);
 		for (int i = 0; i < CHARACTERS; i++)
 			Card(i, page.purchaseItemHolder);
-		page.removeADButton = Label("RemoveAD", null, "REMOVE ADS").gameObject;
+		page.removeADButton = OnClick(Label("RemoveAD", null, "REMOVE ADS").gameObject, buttons.RemoveAD);
+		OnClick(Make("Restore", null), buttons.RestorePurchase);
+		OnClick(Make("Play", null), page.StartPlay);
 		page.charSelect1 = Side("CharSelect1", "CharLeft");
 		page.charSelect2 = Side("CharSelect2", "CharRight");
+		OnClick(page.charSelect1, () => page.PlayerSelectPressed(page.charSelect1));
+		OnClick(page.charSelect2, () => page.PlayerSelectPressed(page.charSelect2));
 		page.currentSelected = page.charSelect1.transform.GetChild(3).GetChild(0).gameObject;
 		page.currentSelectedHand1 = page.charSelect1.transform.GetChild(2).GetChild(0).gameObject;
 		page.currentSelectedHand2 = page.charSelect1.transform.GetChild(2).GetChild(1).gameObject;
 		page.char1 = UIImage("Char1", null).gameObject;
 		page.char2 = UIImage("Char2", null, typeof(Animator)).gameObject;
 		page.arrow = Make("Arrow", null);
-		Label("ArrowLeft", page.arrow, "<");
-		Label("ArrowRight", page.arrow, ">");
+		OnClick(Label("ArrowLeft", page.arrow, "<").gameObject, page.ScrollLeft);
+		OnClick(Label("ArrowRight", page.arrow, ">").gameObject, page.ScrollRight);
 		page.ruby = Make("Ruby", null);
 		page.selectedChar = Make("SelectedChar", null);
 	}
 
 	static void StatScene()
 	{
-		Make("Back", null, typeof(Buttons));
+		Back();
 		StatPage page = Part<StatPage>("StatPage", null);
 		page.UIBestScore = Label("BestScore", null, "");
 		page.UIGamePlayed = Label("GamesPlayed", null, "");

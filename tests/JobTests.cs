@@ -65,10 +65,10 @@ public class JobTests
 		Assert.Equal(0, PlayerPrefs.GetInt(Stat.GAME_PLAYED));
 		Assert.Equal(0, Coins);
 
-		Run("click InGameMenu/Buttons.PauseGame", "click Pause/PauseButtons.ExitPressed", "wait 0.1", "tap Tutorial");
+		Run("click PauseButton", "click Exit", "wait 0.1", "tap Tutorial");
 		Assert.True(GlobalData.isInTutorial && GlobalData.tutoButtonPressed);
 		Assert.True(Shown("InGameMenu"));
-		Run("click InGameMenu/Buttons.ExitTutorial", "wait 0.1");
+		Run("click ExitTutorial", "wait 0.1");
 		Assert.False(GlobalData.isInTutorial);
 		Assert.False(Shown("InGameMenu"));
 		AssertNoException();
@@ -79,13 +79,13 @@ public class JobTests
 	{
 		Start(("FirstTutorial", 1));
 		PlayToFirstGem();
-		Run("click InGameMenu/Buttons.PauseGame");
+		Run("click PauseButton");
 		Assert.True(Shown("Paused"));
 		Assert.Equal(0, Time.timeScale);
-		Run("click Pause/PauseButtons.DoResume");
+		Run("click Resume");
 		Assert.False(Shown("Paused"));
 		Assert.Equal(1, Time.timeScale);
-		Run("click InGameMenu/Buttons.PauseGame", "click Pause/PauseButtons.ExitPressed", "wait 0.1");
+		Run("click PauseButton", "click Exit", "wait 0.1");
 		Assert.Equal(1, Time.timeScale);
 		Assert.True(Shown("Play"));
 		Assert.False(Manage.gameStarted);
@@ -107,7 +107,7 @@ public class JobTests
 		Assert.Contains("isSound\t0", File.ReadAllText(prefs));
 
 		PlayToFirstGem();
-		Run("click InGameMenu/Buttons.PauseGame", "click Pause/PauseButtons.ToggleAudio");
+		Run("click PauseButton", "click PauseSoundOff");
 		Assert.True(Shown("PauseSoundOn"));
 		Assert.False(SoundManager.Instance.bgSound1.mute);
 		Assert.Equal(SoundManager.Instance.buttonSound, SoundManager.Instance.effects.lastOneShot);
@@ -142,10 +142,10 @@ public class JobTests
 		Assert.True(Shown("Play"));
 
 		LongRound();
-		Run("skip", "click Notify.Revive", "wait 1.1");
+		Run("skip", "click Revive", "wait 1.1");
 		Assert.Equal("Oops", Text("Title"));
 		Assert.False(Shown("RevivalPanel"));
-		Run("click Notify.ClosePopUp", "wait 0.1");
+		Run("click Close", "wait 0.1");
 		Assert.True(Shown("Play"));
 
 		// An interstitial, then no second revival offer after that video: no ad at all.
@@ -155,7 +155,7 @@ public class JobTests
 		Assert.False(Notify.canvas.activeSelf);
 		Assert.True(Shown("Play"));
 		LongRound();
-		Run("click Notify.Revive");
+		Run("click Revive");
 		Assert.False(Find("Char1").GetComponent<Character>().isDead);
 		Assert.False(Find("Char2").GetComponent<Character>().isDead);
 		Assert.Equal("1", Text("GameScore"));
@@ -164,16 +164,17 @@ public class JobTests
 	}
 
 	[Fact]
-	public void CoinsBonus_VideoPays80Then25AndTheFreeOfferPaysOnce()
+	public void CoinsBonus_FreeOfferPays80OnceAndAfterAClosedVideoTheWatchAdButtonPays25()
 	{
-		Start((BonusCurrency.DAILY_OFFER_TIME, HoursAgo(7)));
-		Run("wait 41", "click Buttons.WatchAd");
+		Start(("FirstTutorial", 1), ("reviewKey", 1), (BonusCurrency.DAILY_OFFER_TIME, HoursAgo(7)));
+		Run("click Free");
 		Assert.Equal(80, Coins);
-		Run("click Buttons.WatchAd");
+		Assert.Throws<System.ArgumentException>(() => Run("click Free"));
+		Assert.False(Shown("WatchAd"));
+		LongRound();
+		Run("skip", "click Revive", "wait 1.1", "click Close", "wait 0.1", "click WatchAd");
 		Assert.Equal(105, Coins);
-		Run("click Buttons.FreeOffer");
-		Assert.Equal(130, Coins);
-		Assert.False(BonusCurrency.CheckToShowDailyOffer());
+		Assert.False(Shown("WatchAd"));
 		AssertNoException();
 	}
 
@@ -182,9 +183,10 @@ public class JobTests
 	{
 		Start(("store_vc", 100));
 		Assert.True(Shown("UnlockCharacter"));
-		Run("click Buttons.UnlockRandomCharacter");
+		Run("click UnlockCharacter");
 		Assert.Equal(0, Coins);
 		Assert.True(Shown("CharacterUnlocked"));
+		Assert.Throws<System.ArgumentException>(() => Run("click UnlockCharacter"));
 		Assert.Single(Enumerable.Range(1, Scenes.CHARACTERS - 1), i => IStore.IsPurchased("char" + i));
 		AssertNoException();
 	}
@@ -196,18 +198,18 @@ public class JobTests
 		Run("tap Store", "wait 0.1");
 		Assert.Equal("Purchase", Application.loadedLevelName);
 		Transform items = Find("Items").transform;
-		Run("click PurchasePage.ScrollRight", "wait 0.2", "click PurchasePage.ScrollRight");
+		Run("click ArrowRight", "wait 0.2", "click ArrowRight");
 		Assert.True(items.localPosition.x < 0);
-		Run("click PurchasePage.PlayerSelectPressed CharSelect2", "click char0/PlayerInfo.Select");
+		Run("click CharSelect2", "click char0");
 		Assert.Equal("char0", PlayerPrefs.GetString(PlayerPurchaseManager.KEY_PLAYER_RIGHT));
-		Run("click char3/PlayerInfo.Select");
+		Run("click char3");
 		Assert.True(IStore.IsPurchased("char3"));
 		Assert.Equal(50, Coins);
 		Assert.Equal("50", Text("StarBalance"));
-		Run("click char4/PlayerInfo.Select");
+		Run("click char4");
 		Assert.False(IStore.IsPurchased("char4"));
 		Assert.True(Find("StarBalance").GetComponent<Animation>().isPlaying);
-		Run("click PurchasePage.StartPlay", "wait 0.2");
+		Run("click Play", "wait 0.2");
 		Assert.Equal("Gameplay", Application.loadedLevelName);
 		Assert.True(Shown("Char1"));
 		Assert.Equal("char3", Manage.currSpriteRight.name);
@@ -231,7 +233,7 @@ public class JobTests
 	public void RemoveAdsAndRestore_ChangeNothingWhileBillingIsUnpaid()
 	{
 		Start(("FirstTutorial", 1));
-		Run("tap Store", "wait 0.1", "click Buttons.RemoveAD", "click Buttons.RestorePurchase");
+		Run("tap Store", "wait 0.1", "click RemoveAD", "click Restore");
 		Assert.False(IStore.IsPurchased(".removead"));
 		Assert.True(Shown("RemoveAD"));
 		AssertNoException();
@@ -251,7 +253,7 @@ public class JobTests
 		Assert.Equal(1, PlayerPrefs.GetInt("reviewKey"));
 		Run("tap Plus", "wait 0.1");
 		Assert.Equal("MoreGames", Application.loadedLevelName);
-		Run("click Buttons.Back", "wait 0.1", "tap Language", "wait 0.1");
+		Run("click Back", "wait 0.1", "tap Language", "wait 0.1");
 		Assert.Equal("Language", Application.loadedLevelName);
 		AssertNoException();
 	}
@@ -263,7 +265,7 @@ public class JobTests
 		PlayToFirstGem();
 		DieOnSpike();
 		Assert.True(Shown("RateButtons"));
-		Run("click Notify.Rate");
+		Run("click RateButton");
 		Assert.False(Notify.canvas.activeSelf);
 		Assert.Equal(1, PlayerPrefs.GetInt("reviewKey"));
 		AssertNoException();
@@ -273,7 +275,7 @@ public class JobTests
 	public void LevelScreen_EachLockFollowsOwnership()
 	{
 		Start(("store_char2", 1));
-		Run("click Buttons.Level", "wait 0.1");
+		Run("click Level", "wait 0.1");
 		Assert.False(Shown("Lock2"));
 		Assert.True(Shown("Lock3"));
 		AssertNoException();
@@ -284,7 +286,7 @@ public class JobTests
 	{
 		Start();
 		Manage before = Manage.Instance;
-		Run("click Buttons.Retry", "wait 0.1");
+		Run("click Retry", "wait 0.1");
 		Assert.Equal("Gameplay", Application.loadedLevelName);
 		Assert.NotSame(before, Manage.Instance);
 		AssertNoException();

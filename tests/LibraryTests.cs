@@ -81,7 +81,7 @@ public class LibraryTests
 			UnityEngine.Random.InitState(seed);
 			for (int i = 1; i < Scenes.CHARACTERS; i++)
 			{
-				Run("click Buttons.UnlockRandomCharacter");
+				PlayerPurchaseManager.Instance.UnlockRandomCharacter();
 				Assert.False(IStore.IsPurchased("char0"));
 				Assert.Equal(i, Enumerable.Range(1, Scenes.CHARACTERS - 1).Count(c => IStore.IsPurchased("char" + c)));
 			}

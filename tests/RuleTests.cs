@@ -152,7 +152,7 @@ public class RuleTests
 	public void CharacterCosts100Coins(int coins, bool bought)
 	{
 		OpenStore(("store_vc", coins));
-		GameSession.Run("click char3/PlayerInfo.Select");
+		GameSession.Run("click char3");
 		Assert.Equal(bought, IStore.IsPurchased("char3"));
 		Assert.Equal(bought ? 0 : coins, GameSession.Coins);
 		Assert.Equal(!bought, GameSession.Find("StarBalance").GetComponent<Animation>().isPlaying);
@@ -165,7 +165,7 @@ public class RuleTests
 	public void OwnedCharacterIsSelectedForTheChosenSide(string side, string key, string otherKey, string other)
 	{
 		OpenStore(("store_vc", 100), ("store_char4", 1));
-		GameSession.Run("click PurchasePage.PlayerSelectPressed " + side, "click char4/PlayerInfo.Select");
+		GameSession.Run("click " + side, "click char4");
 		Assert.Equal("char4", PlayerPrefs.GetString(key));
 		Assert.Equal(other, PlayerPrefs.GetString(otherKey));
 		Assert.Equal(100, GameSession.Coins);
@@ -177,7 +177,7 @@ public class RuleTests
 	{
 		OpenStore();
 		Billing.Paid = true;
-		GameSession.Run("click Buttons.RemoveAD");
+		GameSession.Run("click RemoveAD");
 		Assert.True(IStore.IsPurchased(".removead"));
 		Assert.False(GameSession.Shown("RemoveAD"));
 	}

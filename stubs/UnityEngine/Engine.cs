@@ -487,6 +487,17 @@ namespace UnityEngine
                 if (c is MonoBehaviour mb && !mb.destroyed && mb.awoken && mb.go.activeInHierarchy) Engine.Call(mb, name, colA);
         }
 
+        /// <summary>Presses a UI button as a click on it does: only an active, enabled Button runs its
+        /// handlers, and an exception in one is logged. Returns whether it was such a button.</summary>
+        public static bool Click(GameObject go)
+        {
+            var button = go.GetComponent<UI.Button>();
+            if (button == null || !button.enabled || !go.activeInHierarchy) return false;
+            try { button.onClick.Invoke(); }
+            catch (Exception e) { Engine.LogException(e); }
+            return true;
+        }
+
         public static int ExceptionsLogged => Engine.exceptions;
         public static List<string> Log => Engine.log;
 
