@@ -101,6 +101,12 @@ public static class Scenes
 		hands.hand2 = new Sprite("char" + i + "Hand2");
 		info.price = Label("Price", card, "100").gameObject;
 		info.lockedItemImage = UIImage("Locked", card).gameObject;
+		// The first two are always owned: no price, no lock.
+		if (i < 2)
+		{
+			Off(info.price);
+			Off(info.lockedItemImage);
+		}
 		return card;
 	}
 
@@ -256,7 +262,7 @@ public static class Scenes
 		ScoreHandler scores = Part<ScoreHandler>("ScoreHandler", canvas);
 		scores.score = Label("MenuScore", canvas, "");
 		scores.highScore = Label("BestScore", canvas, "");
-		scores.bestScoreBadge = Label("BestScoreBadge", canvas, "NEW BEST").gameObject;
+		scores.bestScoreBadge = Off(Label("BestScoreBadge", canvas, "NEW BEST").gameObject);
 		scores.highScoreParty = Off(Make("HighScoreParty", canvas));
 
 		Buttons menuButtons = menu.GetComponent<Buttons>();

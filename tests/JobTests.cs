@@ -35,6 +35,7 @@ public class JobTests
 		Assert.Equal("1", Text("StarScore"));
 		DieOnSpike("Char1", "SpikeLeft");
 		Assert.Equal("SCORE   2", Text("MenuScore"));
+		Assert.False(Shown("BestScoreBadge"));
 		Assert.Equal("BEST SCORE   2", Text("BestScore"));
 		Assert.Equal(2, PlayerPrefs.GetInt("key_hs"));
 		Assert.Equal(1, PlayerPrefs.GetInt(Stat.GAME_PLAYED));
@@ -198,6 +199,7 @@ public class JobTests
 		Run("tap Store", "wait 0.1");
 		Assert.Equal("Purchase", Application.loadedLevelName);
 		Transform items = Find("Items").transform;
+		Assert.False(Shown("char1/Price") || Shown("char1/Locked"));
 		Run("click ArrowRight", "wait 0.2", "click ArrowRight");
 		Assert.True(items.localPosition.x < 0);
 		Run("click CharSelect2", "click char0");
