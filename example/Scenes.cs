@@ -312,7 +312,13 @@ public static class Scenes
 		buttons.backdrop = Make("Backdrop", null);
 		buttons.bottom = Make("Bottom", null);
 		buttons.menuStick = Make("MenuStick", null);
-		buttons.ingameStick = Off(Tagged("Stick", "Stick", 0));
+		// The in-game seesaw: each end springs (its animated copy) when the other end's block is hit.
+		Stick ends = Tagged("Stick", "Stick", 0, typeof(Stick)).GetComponent<Stick>();
+		ends.leftStick = Make("LeftStick", ends.gameObject);
+		ends.rightStick = Make("RightStick", ends.gameObject);
+		ends.leftStickAnim = Off(Make("LeftStickAnim", ends.gameObject));
+		ends.rightStickAnim = Off(Make("RightStickAnim", ends.gameObject));
+		buttons.ingameStick = Off(ends.gameObject);
 		buttons.stick = Make("Seesaw", null, typeof(BoxCollider2D));
 		buttons.circle = Off(Make("Circle", null, typeof(CircleCollider2D)));
 		buttons.gameBlock = Off(Make("GameBlock", null));

@@ -29,8 +29,11 @@ public class JobTests
 		Start(("FirstTutorial", 1));
 		PlayToFirstGem();
 		Assert.Equal("1", Text("GameScore"));
+		Run("touch Stick BottomBlockLeft");
+		Assert.True(Shown("RightStickAnim") && !Shown("RightStick"));
 		Run("wait 1", "touch Char2 BottomBlockRight", "wait 0.2", "touch Char1 GemLeft");
 		Assert.Equal("2", Text("GameScore"));
+		Assert.True(Shown("RightStick") && !Shown("RightStickAnim"));
 		Manage.RubyScoreIncreaseEvent();
 		Assert.Equal("1", Text("StarScore"));
 		DieOnSpike("Char1", "SpikeLeft");
