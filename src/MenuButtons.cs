@@ -95,8 +95,8 @@ public class MenuButtons : MonoBehaviour {
         // Zero-direction ray hits only the UI-layer collider under the pointer.
         RaycastHit2D hit = Physics2D.Raycast(Camera.main.ScreenToWorldPoint(Input.mousePosition), Vector2.zero, 100, (1 << LayerMask.NameToLayer("UI")));
 		if(Input.GetMouseButtonDown(0)) {
-            // Taps are ignored while a notification, pause or tutorial is showing.
-            if (Notify.canvas.gameObject.activeSelf || GlobalData.isInPause || GlobalData.isInTutorial)
+            // Taps are ignored while a notification or pause is showing.
+            if (Notify.canvas.gameObject.activeSelf || GlobalData.isInPause)
             {
                 return;                
             }

@@ -50,7 +50,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Tutorial_FirstLaunchPausesACharacterUntilATapThenPlays()
+	public void Tutorial_FirstLaunchAndTheTutorialTapPauseACharacterUntilATapScoreAndSaveNothing()
 	{
 		Start();
 		Run("tap Play", "wait 2", "touch Char1 BottomBlockLeft", "touch Char2 TutoRight");
@@ -69,10 +69,19 @@ public class JobTests
 		Assert.Equal(0, PlayerPrefs.GetInt(Stat.GAME_PLAYED));
 		Assert.Equal(0, Coins);
 
-		Run("click PauseButton", "click Exit", "wait 0.1", "tap Tutorial");
-		Assert.True(GlobalData.isInTutorial && GlobalData.tutoButtonPressed);
-		Assert.True(Shown("InGameMenu"));
-		Run("click ExitTutorial", "wait 0.1");
+		Run("click PauseButton", "click Exit", "wait 0.1", "tap Tutorial", "tap Play", "wait 2", "touch Char1 BottomBlockLeft", "touch Char2 TutoRight");
+		Assert.True(GlobalData.isInTutorial);
+		Assert.True(Shown("TutorialText"));
+		Run("hold 0.05", "touch Char2 GemRight");
+		Assert.Equal("0", Text("GameScore"));
+		DieOnSpike();
+		Assert.True(Shown("Play"));
+		Assert.False(PlayerPrefs.HasKey("key_hs"));
+		PlayToFirstGem();
+		Assert.False(GlobalData.isInTutorial);
+		Assert.Equal("1", Text("GameScore"));
+
+		Run("click PauseButton", "click Exit", "wait 0.1", "tap Tutorial", "click ExitTutorial", "wait 0.1");
 		Assert.False(GlobalData.isInTutorial);
 		Assert.False(Shown("InGameMenu"));
 		AssertNoException();
