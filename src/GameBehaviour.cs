@@ -23,10 +23,10 @@ public class GameBehaviour
 
   public static int UniqueRandomNumber (int maxNum,int offset, List<int> list) {
     var value = Random.Range (0, maxNum);
-    value *= 2;
+    value = value * 2 + offset;
     while (list.Contains (value)) {
       value = Random.Range (0, maxNum);
-      value *= 2;
+      value = value * 2 + offset;
 
     }
     list.Add (value);

@@ -174,7 +174,7 @@ public class LibraryTests
 	}
 
 	[Fact]
-	public void UniqueRandomNumber_FillsTheRangeWithoutRepeats_OffsetFormGivesEvens()
+	public void UniqueRandomNumber_FillsTheRangeWithoutRepeats_OffsetFormGivesEvensShiftedByTheOffset()
 	{
 		Reset();
 		UnityEngine.Random.InitState(5);
@@ -188,7 +188,7 @@ public class LibraryTests
 			evens.Add(GameBehaviour.UniqueRandomNumber(9, 1, even));
 		}
 		Assert.Equal(Enumerable.Range(0, 9), results.OrderBy(n => n));
-		Assert.Equal(Enumerable.Range(0, 9).Select(n => n * 2), evens.OrderBy(n => n));
+		Assert.Equal(Enumerable.Range(0, 9).Select(n => n * 2 + 1), evens.OrderBy(n => n));
 	}
 
 	static List<string> Swipes(float x, float y, int frames)
