@@ -118,8 +118,8 @@ public class AdService : MonoBehaviour
 
 	private void FetchInterstitalAds ()
 	{
-		interstitial = new InterstitialAd (ADMOB_INTERSTITIAL_UID); 
-		interstitial.LoadAd (new AdRequest.Builder ().Build ());
+		interstitial.Destroy ();
+		InitInterstitialAds ();
 		AppLovin.PreloadInterstitial ();
 	}
 
@@ -208,6 +208,8 @@ public class AdService : MonoBehaviour
 		} else if (rewardBasedVideo.IsLoaded ()) {
 			Debug.Log ("#seesaw show admob video ad");
 			rewardBasedVideo.Show ();
+		} else {
+			Instance.VideoFinishedFully (false);
 		}
 	}
 
