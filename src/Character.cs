@@ -236,6 +236,7 @@ public class Character : MonoBehaviour
         leftAnim.enabled = true;
         rightAnim.enabled = true;
         charDull.SetActive(false);
+        charNormal.SetActive(true);
         trail.SetActive(false);
         particleDown.SetActive(false);
         particleUp.SetActive(false);
@@ -536,7 +537,7 @@ public class Character : MonoBehaviour
             collideWithStick = true;
             if (transform.position.x < 0 && !rotateStart)
             {
-                LeanTween.rotateLocal(charBody, new Vector3(0, 0, 20), 0.1f);
+                LeanTween.rotateLocal(charBody, new Vector3(0, 0, -20), 0.1f);
             }
             else if (!rotateStart)
             {
