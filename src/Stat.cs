@@ -143,8 +143,8 @@ public class Stat : MonoBehaviour {
 	public static string GetTimeSpent() {
 
 		// Example: 3725 seconds shows "1h 2m 5s", and 125 seconds shows "2m 5s".
-		if (GetTotalTime ().Hours >= 1) { // hr + mm + ss
-			return GetTotalTime().Hours + "h " + GetTotalTime ().Minutes + "m " + GetTotalTime ().Seconds + "s";
+		if (GetTotalTime ().TotalHours >= 1) { // hr + mm + ss
+			return (int)GetTotalTime().TotalHours + "h " + GetTotalTime ().Minutes + "m " + GetTotalTime ().Seconds + "s";
 		}
 
 		if (GetTotalTime ().Minutes >= 1) { //mm + ss
