@@ -26,7 +26,9 @@ public class Buttons : MonoBehaviour
 
 	public static void FbButtonPressedEvent ()
 	{
-		fbButtonPressed ();
+		if (fbButtonPressed != null) {
+			fbButtonPressed ();
+		}
 	}
 
 	public void Back ()

@@ -195,11 +195,10 @@ public class Manage : MonoBehaviour {
 	}
 
     /// <summary>
-    /// Guarded on the pause panel being inactive so repeated calls do not stack. Note _pause is
-    /// dereferenced before its own null check below.
+    /// Guarded on the pause panel being inactive so repeated calls do not stack.
     /// </summary>
     public void DoPause() {
-        if (!_pause.activeSelf)
+        if (!_pause || !_pause.activeSelf)
         {
             GlobalData.isInPause = true;
             GlobalData.isInGamePlay = true;
