@@ -233,7 +233,7 @@ public class BonusCurrency : MonoBehaviour {
         }
         else
         {
-            isOpenedFBOptions = false;
+            yield return StartCoroutine(HideFBOption());
         }
         yield return null;
     }
