@@ -146,7 +146,7 @@ public class TransformService : MonoBehaviour {
 	/// percentComplete 0.75 gives 0.5.
 	/// </summary>
 	void Shake() {
-		float percentComplete = deltaTime / duration;
+		float percentComplete = deltaTime;
 		float damper = 1.0f - Mathf.Clamp(2.0f * percentComplete - 1.0f, 0.0f, 1.0f);
 
 		// This local alpha hides the fade field and is only the noise sample position.
