@@ -79,7 +79,7 @@ public class AdScheme : MonoBehaviour
 
     void LoadLevel()
     {
-        Navigation.Instance.LoadLevel("Gameplay");
+        Navigation.Instance.LoadLevel(GlobalData.LVL_GAME);
     }
 
     public void ShowFullScreenAdIfAppropriate()
@@ -102,7 +102,7 @@ public class AdScheme : MonoBehaviour
         if (type.Equals(FullScreenAdType.NONE))
         {
             Debug.Log("#seesaw no ad found");
-            Navigation.Instance.LoadLevel("Gameplay");
+            Navigation.Instance.LoadLevel(GlobalData.LVL_GAME);
             return;
         }
 

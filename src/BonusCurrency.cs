@@ -343,7 +343,7 @@ public class BonusCurrency : MonoBehaviour {
         IStore.Give(character.name, 1);
         IStore.Take("vc",100);
         SoundManager.Instance.PlaySound(SoundManager.Instance.bonusPoint);
-        PlayerPrefs.SetString("keyPlayerLeft",character.name);
+        PlayerPrefs.SetString(PlayerPurchaseManager.KEY_PLAYER_LEFT,character.name);
         // The integer Random.Range excludes its upper bound, so this yields 1 or 2. Each side gets
         // the new character half the time.
         if (UnityEngine.Random.Range(1, 3) == 1)

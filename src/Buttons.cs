@@ -33,7 +33,7 @@ public class Buttons : MonoBehaviour
 
 	public void Back ()
 	{
-		Navigation.Instance.LoadLevel ("Gameplay");
+		Navigation.Instance.LoadLevel (GlobalData.LVL_GAME);
 	}
 
 	public void PlayCharUnlockSound ()
@@ -54,7 +54,7 @@ public class Buttons : MonoBehaviour
 	public void FreeOffer ()
 	{
 		Manage.Instance.DoIncentiveBonus ();
-		BonusCurrency.SaveCurrentTime ("DAILY_OFFER_TIME");
+		BonusCurrency.SaveCurrentTime (BonusCurrency.DAILY_OFFER_TIME);
 	}
 
 	public void InviteOnFB ()
@@ -91,7 +91,7 @@ public class Buttons : MonoBehaviour
 
 	public void Level ()
 	{
-		Navigation.Instance.LoadLevel ("Level");
+		Navigation.Instance.LoadLevel (GlobalData.LVL_LEVEL);
 	}
 
 	public void Retry ()
@@ -156,7 +156,7 @@ public class Buttons : MonoBehaviour
 		GlobalData.isInTutorial = true;
 		Manage.Instance.DoPlay ();
 		GlobalData.tutoButtonPressed = true;
-		Navigation.Instance.LoadLevel ("Gameplay");
+		Navigation.Instance.LoadLevel (GlobalData.LVL_GAME);
 	}
 
 	public void ExitTutorial ()
@@ -165,7 +165,7 @@ public class Buttons : MonoBehaviour
 		GlobalData.isInTutorial = false;
 		GlobalData.isInGamePlay = false;
 		Manage.gameStarted = false;
-		Navigation.Instance.LoadLevel ("Gameplay");
+		Navigation.Instance.LoadLevel (GlobalData.LVL_GAME);
 	}
 	
 	public void ToggleSound(){

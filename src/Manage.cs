@@ -101,7 +101,7 @@ public class Manage : MonoBehaviour {
         // Play state is set before the scene load is requested, so gameplay objects see
         // isInGamePlay already true.
         Manage.Instance.DoPlay();
-        Navigation.Instance.LoadLevel("Gameplay");
+        Navigation.Instance.LoadLevel(GlobalData.LVL_GAME);
     }
 
     /// <summary>
@@ -129,7 +129,7 @@ public class Manage : MonoBehaviour {
         GlobalData.isGameOver = false;
 		OnPlayerReviveEvent ();
 		StartCoroutine(DoingRevival());
-		AnalyticsService.Report ("Seesaw - Revival Game Play");
+		AnalyticsService.Report (AnalyticsService.REVIVIAL_SCENE);
 		// Revival resumes into the pause screen; the player leaves it through DoResume.
 		DoPause ();
 	}
@@ -191,7 +191,7 @@ public class Manage : MonoBehaviour {
 
 	public void DoExitPressed() {
 		GlobalData.isInTutorial = false;
-		Navigation.Instance.LoadLevel("Gameplay");
+		Navigation.Instance.LoadLevel(GlobalData.LVL_GAME);
 	}
 
     /// <summary>
@@ -229,7 +229,7 @@ public class Manage : MonoBehaviour {
         {
             ScoreManager.score = 0;
             ScoreManager.highScore = 0;
-            Navigation.Instance.LoadLevel("Gameplay");
+            Navigation.Instance.LoadLevel(GlobalData.LVL_GAME);
         }
         else
         {
@@ -283,7 +283,7 @@ public class Manage : MonoBehaviour {
                     }
                     else
                     {
-                        Navigation.Instance.LoadLevel("Gameplay");
+                        Navigation.Instance.LoadLevel(GlobalData.LVL_GAME);
                     }
                 }
 
@@ -311,7 +311,7 @@ public class Manage : MonoBehaviour {
 
         // Runs on every menu Start; a pending interstitial from the last round is shown once and
         // its flag cleared.
-        AnalyticsService.Report("Seesaw - Menu");
+        AnalyticsService.Report(AnalyticsService.MENU_SCENE);
 
 		GlobalData.isGameOver = false;
         if (showInterstitial)
@@ -328,7 +328,7 @@ public class Manage : MonoBehaviour {
 		// Only non-tutorial rounds count play time.
 		if (!GlobalData.isInTutorial)
 			Stat.Instance.CountSeconds();
-		AnalyticsService.Report ("Seesaw - Game Play");
+		AnalyticsService.Report (AnalyticsService.GAME_PLAY_SCENE);
 		gameStarted = true;
 		GlobalData.isInPause = false;
 		GlobalData.isInGamePlay = true;

@@ -221,8 +221,8 @@ public class MenuButtons : MonoBehaviour {
 		ScoreManager.cherryScore = 0;
 		// "FirstTutorial" is 0 until the first play, which then runs as a tutorial and marks
 		// backFromTutorial.
-		if (PlayerPrefs.GetInt ("FirstTutorial") == 0) {
-			PlayerPrefs.SetInt ("FirstTutorial", 1);
+		if (PlayerPrefs.GetInt (GlobalData.First_Tutorial) == 0) {
+			PlayerPrefs.SetInt (GlobalData.First_Tutorial, 1);
 			GlobalData.isInTutorial = true;
 			GlobalData.backFromTutorial = true;
 		}

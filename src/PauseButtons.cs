@@ -29,7 +29,7 @@ public class PauseButtons : MonoBehaviour {
 		Manage.gameStarted = false;
         // Fades music down in 25 steps of 0.02 while the scene loads.
         LeanTween.delayedCall(0.01f, () => {SoundManager.Instance.bgSound1.volume -= 0.02f;}).setRepeat(25);
-        Navigation.Instance.LoadLevel("Gameplay");
+        Navigation.Instance.LoadLevel(GlobalData.LVL_GAME);
 	}
 
 	public void DoResume() {

@@ -5,7 +5,6 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Remembers which character sits on each side, under keyPlayerLeft and keyPlayerRight.
-/// BonusCurrency writes the same left key as a literal.
 /// </summary>
 public class PlayerPurchaseManager : MonoBehaviour {
     public const string KEY_PLAYER_LEFT = "keyPlayerLeft";

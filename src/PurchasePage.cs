@@ -108,7 +108,7 @@ public class PurchasePage : MonoBehaviour
 			SetPlayerStatus(childClone.GetComponent<PlayerInfo>(), IStore.IsPurchased(childClone.name) ? true : false,false);
 					
 			// Matched by object name, so item names must equal the saved values.
-			if(childClone.name == PlayerPrefs.GetString("keyPlayerLeft"))
+			if(childClone.name == PlayerPrefs.GetString(PlayerPurchaseManager.KEY_PLAYER_LEFT))
 			{
 				childClone.GetComponent<PlayerInfo>().bg.sprite = childClone.GetComponent<PlayerInfo>().selectedSprite;
 				
@@ -122,7 +122,7 @@ public class PurchasePage : MonoBehaviour
 				charSelect1.transform.GetChild(2).GetChild(1).GetComponent<Image>().sprite = Manage.currSpriteLeftHand2;
 				char1.GetComponent<Image>().sprite = Manage.currSpriteLeft;
 			}
-			if(childClone.name == PlayerPrefs.GetString("keyPlayerRight"))
+			if(childClone.name == PlayerPrefs.GetString(PlayerPurchaseManager.KEY_PLAYER_RIGHT))
 			{
 				childClone.GetComponent<PlayerInfo>().bg.sprite = childClone.GetComponent<PlayerInfo>().selectedSprite;
 				Manage.currSpriteRight = childClone.GetComponent<PlayerInfo>().itemImage.GetComponent<Image>().sprite;
@@ -240,7 +240,7 @@ public class PurchasePage : MonoBehaviour
 		GlobalData.isInGamePlay = false;
 		Manage.gameStarted = false;
 		GlobalData.backFromTutorial = true;
-		Navigation.Instance.LoadLevel("Gameplay");
+		Navigation.Instance.LoadLevel(GlobalData.LVL_GAME);
 	}
 
 	/// <summary>

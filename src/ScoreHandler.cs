@@ -138,7 +138,7 @@ public class ScoreHandler : MonoBehaviour
         // more than one game has been played, but the score is stored either way.
         if(hs < ScoreManager.score)
         {
-            if (PlayerPrefs.GetInt("stat_GamePlayed") > 1)
+            if (PlayerPrefs.GetInt(Stat.GAME_PLAYED) > 1)
             {
                 highScoreParty.SetActive(true);
                 bestScoreBadge.SetActive(true);

@@ -13,7 +13,7 @@ public class StatPage : MonoBehaviour {
 	/// Values are read once on Start, so the page does not change while it stays open.
 	/// </summary>
 	void Start () {
-		AnalyticsService.Report ("Seesaw - Stat");
+		AnalyticsService.Report (AnalyticsService.STAT_SCENE);
 		UIBestScore.text = Stat.GetBestScore ();
 		UIGamePlayed.text = Stat.GetTotalGamePlayed ();
 		UITotalScore.text = Stat.GetTotalScore ();

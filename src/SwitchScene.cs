@@ -5,7 +5,7 @@ public class SwitchScene : MonoBehaviour {
 	/// <summary>
 	/// Loads "Gameplay" at once on Start.
 	/// </summary>
-	private string sceneName = "Gameplay";
+	private string sceneName = GlobalData.LVL_GAME;
 	
 	void Start () {
 		Navigation.Instance.LoadLevel (sceneName);

@@ -52,7 +52,7 @@ namespace Notification
 			bool gameFinished = canvas.activeSelf && currentType != TYPE.RATE;
 			canvas.SetActive (false);
 			if (gameFinished) {
-				Navigation.Instance.LoadLevel ("Gameplay");
+				Navigation.Instance.LoadLevel (GlobalData.LVL_GAME);
 			}
 		}
 
