@@ -291,7 +291,7 @@ public class GameController : MonoBehaviour {
 			}
 			else
 			{
-				char2.rb2d.velocity = new Vector2 (0f, 6f + (char1.rb2d.gravityScale * 1f) + (float)firstTouch);
+				char2.rb2d.velocity = new Vector2 (0f, 6f + (char1.rb2d.gravityScale * 1f) + firstTouch);
 			}
 			firstTouch--;
 			
@@ -356,7 +356,7 @@ public class GameController : MonoBehaviour {
 			}
 			else
 			{
-				char1.rb2d.velocity = new Vector2 (0f, 6f + (char2.rb2d.gravityScale * 1f) + (float)firstTouch);
+				char1.rb2d.velocity = new Vector2 (0f, 6f + (char2.rb2d.gravityScale * 1f) + firstTouch);
 			}
 			firstTouch--;
 			
@@ -535,7 +535,7 @@ public class GameController : MonoBehaviour {
 	{
 		// The low end of the range drops with the score down to 2; the high end is 6 + score/6
 		// using integer division. Example: score 12 gives a range of 2.6 to 8.
-		float addRandom = 5f - (float)ScoreManager.score/5f;
+		float addRandom = 5f - ScoreManager.score/5f;
 		if (addRandom < 2f) addRandom = 2f;
 		float random    = Random.Range (addRandom, 6 + (ScoreManager.score/6));
 		if (Mathf.Abs(random - spikeRight.transform.localPosition.y) > 2.5f)
@@ -555,7 +555,7 @@ public class GameController : MonoBehaviour {
 
 		// Extra drop of the gem under the spike; it shrinks as the score rises and is 0 from score
 		// 7 onward.
-		addRandom = 3.5f - (float)ScoreManager.score/2f;
+		addRandom = 3.5f - ScoreManager.score/2f;
 		if (addRandom < 0f) addRandom = 0f;
 
         Vector3 targetPos = new Vector3(spikeLeft.localPosition.x, random, spikeLeft.localPosition.z);
@@ -599,7 +599,7 @@ public class GameController : MonoBehaviour {
 		
 		currentRubyCounter = row;
 		
-		addRandom = 2f - (float)ScoreManager.score/4f;
+		addRandom = 2f - ScoreManager.score/4f;
 		if (addRandom < 0f) addRandom = 0f;
 		//if food and ruby appear, then we offset 
 		bool starGenAlreadyAppear = false;
@@ -652,7 +652,7 @@ public class GameController : MonoBehaviour {
 	/// </summary>
 	void SetRubyInRight(bool resetSpikePos = true)
 	{
-		float addRandom = 5f - (float)ScoreManager.score/5f;
+		float addRandom = 5f - ScoreManager.score/5f;
 		
 		if (addRandom < 2f) addRandom = 2f;
 		float random    = Random.Range (addRandom, 6 + (ScoreManager.score/6));
@@ -687,7 +687,7 @@ public class GameController : MonoBehaviour {
 		if (resetSpikePos)
 			LeanTween.moveLocal (spikeRight.gameObject, new Vector3 (targetPos.x, targetPos.y, targetPos.z), 0.5f).setEase(LeanTweenType.easeInOutSine);
 
-		addRandom = 3.5f - (float)ScoreManager.score/2f;
+		addRandom = 3.5f - ScoreManager.score/2f;
 		if (addRandom < 0f) addRandom = 0f;
 
 		rubyRight.transform.localPosition = new Vector3 (rubyRight.transform.localPosition.x, random  - Random.Range(0.6f + addRandom, 1.5f + addRandom), rubyRight.transform.localPosition.z);
@@ -719,7 +719,7 @@ public class GameController : MonoBehaviour {
 		currentRubyCounter = row;
 		
 		
-		addRandom = 2f - (float)ScoreManager.score/4f;
+		addRandom = 2f - ScoreManager.score/4f;
 		if (addRandom < 0f) addRandom = 0f;
 		//if food and ruby appear, then we offset 
 		bool starGenAlreadyAppear = false;

@@ -24,7 +24,7 @@ public class ObjectPool : MonoBehaviour
 
 	static GameObject Create(GameObject prefab,Transform parent,List<GameObject> list)
 	{
-		GameObject obj = (GameObject)GameObject.Instantiate(prefab);
+		GameObject obj = GameObject.Instantiate(prefab);
 		
 		obj.name = prefab.name;
 		

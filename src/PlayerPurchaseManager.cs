@@ -109,7 +109,7 @@ public class PlayerPurchaseManager : MonoBehaviour {
                 break;
             }
             int randomNumber = GameBehaviour.UniqueRandomNumber(purchasableItems.Length, randomCharacterUniquelist);
-            GameObject gameObject = purchasableItems[randomNumber] as GameObject;
+            GameObject gameObject = purchasableItems[randomNumber];
             if(!IStore.IsPurchased(gameObject.name) )
             {
                 if (randomNumber!=0)
@@ -166,7 +166,7 @@ public class PlayerPurchaseManager : MonoBehaviour {
     {
         for (int i = 1; i < purchasableItems.Length; i++)
         {
-            GameObject gameObject = purchasableItems[i] as GameObject;
+            GameObject gameObject = purchasableItems[i];
             if (!IStore.IsPurchased(gameObject.name))
             {
                return true;
