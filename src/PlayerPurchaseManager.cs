@@ -43,7 +43,6 @@ public class PlayerPurchaseManager : MonoBehaviour {
         }
         GetLastSelectedPlayer(KEY_PLAYER_LEFT);
 
-        playerID = string.Empty;
         playerID = PlayerPrefs.GetString(KEY_PLAYER_RIGHT);
         if (playerID == string.Empty)
         {
@@ -62,30 +61,28 @@ public class PlayerPurchaseManager : MonoBehaviour {
             {
                 GameObject player = purchasableItems[i];
 
-                string tempPlayerName = player.name;
                 // The saved id must match a name exactly. An unknown id leaves the sprites and the
                 // key unchanged.
-                if (tempPlayerID == tempPlayerName)
+                if (tempPlayerID == player.name)
                 {
                     PlayerInfo playerInfo = player.GetComponent<PlayerInfo>();
-                    PlayerInfo playerInfo2 = player.GetComponent<PlayerInfo>();
-               
+
                     if (leftSide)
                     {
-                        Manage.currSpriteLeft = playerInfo2.itemImage.GetComponent<Image>().sprite;
-                        Manage.currSpriteLeftSmile = playerInfo2.itemImage.GetComponent<CharHands>().charSmile;
-                        Manage.currSpriteLeftDull = playerInfo2.itemImage.GetComponent<CharHands>().charDull;
-                        Manage.currSpriteLeftHand1 = playerInfo2.itemImage.GetComponent<CharHands>().hand1;
-                        Manage.currSpriteLeftHand2 = playerInfo2.itemImage.GetComponent<CharHands>().hand2;
+                        Manage.currSpriteLeft = playerInfo.itemImage.GetComponent<Image>().sprite;
+                        Manage.currSpriteLeftSmile = playerInfo.itemImage.GetComponent<CharHands>().charSmile;
+                        Manage.currSpriteLeftDull = playerInfo.itemImage.GetComponent<CharHands>().charDull;
+                        Manage.currSpriteLeftHand1 = playerInfo.itemImage.GetComponent<CharHands>().hand1;
+                        Manage.currSpriteLeftHand2 = playerInfo.itemImage.GetComponent<CharHands>().hand2;
                         PlayerPrefs.SetString(KEY_PLAYER_LEFT, playerInfo.gameObject.name);
                     }
                     else
                     {
-                        Manage.currSpriteRight = playerInfo2.itemImage.GetComponent<Image>().sprite;
-                        Manage.currSpriteRightSmile = playerInfo2.itemImage.GetComponent<CharHands>().charSmile;
-                        Manage.currSpriteRightDull = playerInfo2.itemImage.GetComponent<CharHands>().charDull;
-                        Manage.currSpriteRightHand1 = playerInfo2.itemImage.GetComponent<CharHands>().hand1;
-                        Manage.currSpriteRightHand2 = playerInfo2.itemImage.GetComponent<CharHands>().hand2;
+                        Manage.currSpriteRight = playerInfo.itemImage.GetComponent<Image>().sprite;
+                        Manage.currSpriteRightSmile = playerInfo.itemImage.GetComponent<CharHands>().charSmile;
+                        Manage.currSpriteRightDull = playerInfo.itemImage.GetComponent<CharHands>().charDull;
+                        Manage.currSpriteRightHand1 = playerInfo.itemImage.GetComponent<CharHands>().hand1;
+                        Manage.currSpriteRightHand2 = playerInfo.itemImage.GetComponent<CharHands>().hand2;
                         PlayerPrefs.SetString(KEY_PLAYER_RIGHT, playerInfo.gameObject.name);
                     }
                     break;

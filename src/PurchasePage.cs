@@ -97,39 +97,35 @@ public class PurchasePage : MonoBehaviour
 		for(int i = 0; i < purchaseItemHolder.transform.childCount; i++)
 		{
 			GameObject child = purchaseItemHolder.transform.GetChild(i).gameObject;
-			// Same object as child, not a copy, so renaming and scaling act on the holder's own
-			// item.
-			GameObject childClone = child;
-			childClone.name = child.name;
-			childClone.transform.localScale = PV.VECTOR_1;
-			players.Add(childClone);
+			child.transform.localScale = PV.VECTOR_1;
+			players.Add(child);
 			// changeSelected is false, so loading the list never replaces the current selection.
 			if(i > 1)
-			SetPlayerStatus(childClone.GetComponent<PlayerInfo>(), IStore.IsPurchased(childClone.name) ? true : false,false);
+			SetPlayerStatus(child.GetComponent<PlayerInfo>(), IStore.IsPurchased(child.name) ? true : false,false);
 					
 			// Matched by object name, so item names must equal the saved values.
-			if(childClone.name == PlayerPrefs.GetString(PlayerPurchaseManager.KEY_PLAYER_LEFT))
+			if(child.name == PlayerPrefs.GetString(PlayerPurchaseManager.KEY_PLAYER_LEFT))
 			{
-				childClone.GetComponent<PlayerInfo>().bg.sprite = childClone.GetComponent<PlayerInfo>().selectedSprite;
+				child.GetComponent<PlayerInfo>().bg.sprite = child.GetComponent<PlayerInfo>().selectedSprite;
 				
-				Manage.currSpriteLeft = childClone.GetComponent<PlayerInfo>().itemImage.GetComponent<Image>().sprite;
-				Manage.currSpriteLeftDull = childClone.GetComponent<PlayerInfo>().itemImage.GetComponent<CharHands>().charDull;
-				Manage.currSpriteLeftSmile = childClone.GetComponent<PlayerInfo>().itemImage.GetComponent<CharHands>().charSmile;
-				Manage.currSpriteLeftHand1 = childClone.GetComponent<PlayerInfo>().itemImage.GetComponent<CharHands>().hand1;
-				Manage.currSpriteLeftHand2 = childClone.GetComponent<PlayerInfo>().itemImage.GetComponent<CharHands>().hand2;
+				Manage.currSpriteLeft = child.GetComponent<PlayerInfo>().itemImage.GetComponent<Image>().sprite;
+				Manage.currSpriteLeftDull = child.GetComponent<PlayerInfo>().itemImage.GetComponent<CharHands>().charDull;
+				Manage.currSpriteLeftSmile = child.GetComponent<PlayerInfo>().itemImage.GetComponent<CharHands>().charSmile;
+				Manage.currSpriteLeftHand1 = child.GetComponent<PlayerInfo>().itemImage.GetComponent<CharHands>().hand1;
+				Manage.currSpriteLeftHand2 = child.GetComponent<PlayerInfo>().itemImage.GetComponent<CharHands>().hand2;
 				charSelect1.transform.GetChild(2).GetComponent<Image>().sprite = Manage.currSpriteLeft;
 				charSelect1.transform.GetChild(2).GetChild(0).GetComponent<Image>().sprite = Manage.currSpriteLeftHand1;
 				charSelect1.transform.GetChild(2).GetChild(1).GetComponent<Image>().sprite = Manage.currSpriteLeftHand2;
 				char1.GetComponent<Image>().sprite = Manage.currSpriteLeft;
 			}
-			if(childClone.name == PlayerPrefs.GetString(PlayerPurchaseManager.KEY_PLAYER_RIGHT))
+			if(child.name == PlayerPrefs.GetString(PlayerPurchaseManager.KEY_PLAYER_RIGHT))
 			{
-				childClone.GetComponent<PlayerInfo>().bg.sprite = childClone.GetComponent<PlayerInfo>().selectedSprite;
-				Manage.currSpriteRight = childClone.GetComponent<PlayerInfo>().itemImage.GetComponent<Image>().sprite;
-				Manage.currSpriteRightDull = childClone.GetComponent<PlayerInfo>().itemImage.GetComponent<CharHands>().charDull;
-				Manage.currSpriteRightSmile = childClone.GetComponent<PlayerInfo>().itemImage.GetComponent<CharHands>().charSmile;
-				Manage.currSpriteRightHand1 = childClone.GetComponent<PlayerInfo>().itemImage.GetComponent<CharHands>().hand1;
-				Manage.currSpriteRightHand2 = childClone.GetComponent<PlayerInfo>().itemImage.GetComponent<CharHands>().hand2;
+				child.GetComponent<PlayerInfo>().bg.sprite = child.GetComponent<PlayerInfo>().selectedSprite;
+				Manage.currSpriteRight = child.GetComponent<PlayerInfo>().itemImage.GetComponent<Image>().sprite;
+				Manage.currSpriteRightDull = child.GetComponent<PlayerInfo>().itemImage.GetComponent<CharHands>().charDull;
+				Manage.currSpriteRightSmile = child.GetComponent<PlayerInfo>().itemImage.GetComponent<CharHands>().charSmile;
+				Manage.currSpriteRightHand1 = child.GetComponent<PlayerInfo>().itemImage.GetComponent<CharHands>().hand1;
+				Manage.currSpriteRightHand2 = child.GetComponent<PlayerInfo>().itemImage.GetComponent<CharHands>().hand2;
 				charSelect2.transform.GetChild(2).GetComponent<Image>().sprite = Manage.currSpriteRight;
 				charSelect2.transform.GetChild(2).GetChild(0).GetComponent<Image>().sprite = Manage.currSpriteRightHand1;
 				charSelect2.transform.GetChild(2).GetChild(1).GetComponent<Image>().sprite = Manage.currSpriteRightHand2;

@@ -109,8 +109,7 @@ public class Stat : MonoBehaviour {
 	}
 
 	public static TimeSpan GetTotalTime() {
-		int timeSpen = PlayerPrefs.GetInt (TIME_SPENT);
-		return TimeSpan.FromSeconds (timeSpen);
+		return TimeSpan.FromSeconds (PlayerPrefs.GetInt (TIME_SPENT));
 	}
 
 	public static string GetTotalGamePlayed() {
