@@ -240,7 +240,7 @@ public class Manage : MonoBehaviour {
 
                 // Captures the tutorial flag before backFromTutorial overwrites it, so the ad
                 // branch below uses the round's real state.
-                bool temp = GlobalData.isInTutorial;
+                bool wasInTutorial = GlobalData.isInTutorial;
                 if (GlobalData.backFromTutorial)
                 {
                     GlobalData.isInTutorial = true;
@@ -269,7 +269,7 @@ public class Manage : MonoBehaviour {
                 RateApp.CheckForReviewApp();
                 // After a round that ended in the tutorial state no ad is shown and no reload
                 // happens here.
-                if (!temp)
+                if (!wasInTutorial)
                 {
                     // A full-screen ad is offered only when no rating prompt is pending and
                     // ".removead" is not owned; otherwise the scene reloads straight away.

@@ -106,12 +106,12 @@ public class PlayerPurchaseManager : MonoBehaviour {
                 break;
             }
             int randomNumber = GameBehaviour.UniqueRandomNumber(purchasableItems.Length, randomCharacterUniquelist);
-            GameObject gameObject = purchasableItems[randomNumber];
-            if(!IStore.IsPurchased(gameObject.name) )
+            GameObject character = purchasableItems[randomNumber];
+            if(!IStore.IsPurchased(character.name) )
             {
                 if (randomNumber!=0)
                 {
-                    BonusCurrency.Instance.UnlockCharacter(gameObject);
+                    BonusCurrency.Instance.UnlockCharacter(character);
                     tempSwitch = true;
                     break;
                 }
@@ -163,8 +163,8 @@ public class PlayerPurchaseManager : MonoBehaviour {
     {
         for (int i = 1; i < purchasableItems.Length; i++)
         {
-            GameObject gameObject = purchasableItems[i];
-            if (!IStore.IsPurchased(gameObject.name))
+            GameObject character = purchasableItems[i];
+            if (!IStore.IsPurchased(character.name))
             {
                return true;
             }

@@ -48,21 +48,21 @@ public class Stat : MonoBehaviour {
 	}
 
 	public static void SetGamePlayCounts() {
-		int score = PlayerPrefs.GetInt (GAME_PLAYED);
-		score++;
-		PlayerPrefs.SetInt (GAME_PLAYED, score);
+		int gamesPlayed = PlayerPrefs.GetInt (GAME_PLAYED);
+		gamesPlayed++;
+		PlayerPrefs.SetInt (GAME_PLAYED, gamesPlayed);
 	}
 
 	public static void SetScore() {
-		int score = PlayerPrefs.GetInt (TOTAL_SCORE);
+		int totalScore = PlayerPrefs.GetInt (TOTAL_SCORE);
 		// Adds the current ScoreManager.score, so calling this twice for one game counts that game
 		// twice.
-		PlayerPrefs.SetInt (TOTAL_SCORE, score + ScoreManager.score);
+		PlayerPrefs.SetInt (TOTAL_SCORE, totalScore + ScoreManager.score);
 	}
 
 	public static void SetRuby() {
-		int score = PlayerPrefs.GetInt (TOTAL_RUBY_COLLECTED);
-		PlayerPrefs.SetInt (TOTAL_RUBY_COLLECTED, score + ScoreManager.cherryScore);
+		int totalRuby = PlayerPrefs.GetInt (TOTAL_RUBY_COLLECTED);
+		PlayerPrefs.SetInt (TOTAL_RUBY_COLLECTED, totalRuby + ScoreManager.cherryScore);
 	}
 	
 	public static int GetRubyScore() {
@@ -81,9 +81,9 @@ public class Stat : MonoBehaviour {
 		// Each pass adds one whole second and resets the timer to zero; a frame landing at 1.03
 		// drops the extra 0.03.
 		if (timer >= 1.0f) {
-			int score = PlayerPrefs.GetInt (TIME_SPENT);
-			score++;
-			PlayerPrefs.SetInt (TIME_SPENT, score);
+			int seconds = PlayerPrefs.GetInt (TIME_SPENT);
+			seconds++;
+			PlayerPrefs.SetInt (TIME_SPENT, seconds);
 			timer = 0.0f;
 		}
 		
@@ -98,9 +98,9 @@ public class Stat : MonoBehaviour {
 			return;
 		
 		startCounting = true;
-		int score = PlayerPrefs.GetInt (TIME_SPENT);
-		score++;
-		PlayerPrefs.SetInt (TIME_SPENT, score);
+		int seconds = PlayerPrefs.GetInt (TIME_SPENT);
+		seconds++;
+		PlayerPrefs.SetInt (TIME_SPENT, seconds);
 	}
 	
 	public void StopCountingSeconds() {

@@ -32,11 +32,11 @@ public class SwipeGesture : MonoBehaviour
         else if (Input.GetMouseButtonUp(0))
         {
             endPos = Input.mousePosition;
-            float endTime = Time.time - startTime;
+            float swipeTime = Time.time - startTime;
 
             Vector2 swipeVector = endPos - startPos;
 
-            float velocity = swipeVector.magnitude / endTime;
+            float velocity = swipeVector.magnitude / swipeTime;
 
             CheckForSwipe(velocity, swipeVector);
         }
